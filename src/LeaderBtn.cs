@@ -1,0 +1,22 @@
+using UnityEngine;
+/// <summary>
+/// Finds the object tagged "GPGS" at wake-up; a scene without one leaves the button doing nothing
+/// on tap.
+/// </summary>
+public class LeaderBtn : MonoBehaviour
+{
+    public GPGS googlePlay;
+    private void Awake()
+    {
+        var gpgoj = GameObject.FindWithTag("GPGS");
+        if (gpgoj)
+        {
+            googlePlay = GameObject.FindWithTag("GPGS").GetComponent<GPGS>();
+        }
+    }
+    void OnMouseDown()
+    {
+        if (googlePlay) { googlePlay.ShowLeaderB(); }
+
+    }
+}

@@ -1,0 +1,60 @@
+using UnityEngine;
+
+/// <summary>
+/// Turns one drag into a single move: the start is taken on press, and the first frame the pointer
+/// is 50 pixels away fires MoveP once.
+/// </summary>
+public class MainBtn : MonoBehaviour
+{
+    Vector3 MouseSt,MouseEnd;
+    bool lock1;
+    public PlayerSC PlayerSc;
+
+    void OnMouseDown()
+    {
+        MouseSt = Input.mousePosition;
+        lock1 = true;
+    }
+    // Update is called once per frame
+    private void Update()
+    {
+        if (lock1)
+        {
+            Vector3 EdMouse = Input.mousePosition;
+            // Distance is in screen pixels, so the 50-pixel threshold is a smaller share of the
+            // screen on dense displays.
+            if (Vector3.Distance(MouseSt, EdMouse) >= 50)
+            {
+                float diffY = EdMouse.y - MouseSt.y;
+                float diffX = EdMouse.x - MouseSt.x;
+                int CrrDir;
+                // The larger axis wins; an exact diagonal tie counts as horizontal. Codes: 0 up, 1
+                // down, 2 right, 3 left.
+                if (Mathf.Abs(diffY) > Mathf.Abs(diffX))
+                {
+                    if (diffY > 0)
+                    {
+                        CrrDir = 0;
+                    }
+                    else
+                    {
+                        CrrDir = 1;
+                    }
+                }
+                else if (diffX > 0)
+                {
+                    CrrDir = 2;
+                }
+                else
+                {
+                    CrrDir = 3;
+                }
+
+                PlayerSc.MoveP(CrrDir);
+                // Cleared so holding the finger down after a swipe gives no second move until the
+                // next press.
+                lock1 = false;
+            }
+        }
+    }
+}

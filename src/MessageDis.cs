@@ -1,0 +1,38 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MessageDis : MonoBehaviour
+{
+    bool lock1;
+    float timer;
+    public float MssgShowTime;
+    public Text MssgTxt;
+    public string MssgTxtS;
+    public Transform SidePics;
+
+    void OnEnable()
+    {
+        // The text is read only on enable, so MssgTxtS must be set before activation.
+        MssgTxt.text = MssgTxtS;
+        lock1 = true;
+    }
+
+    void Update()
+    {
+        if (lock1)
+        {
+            timer += Time.deltaTime;
+            // After MssgShowTime seconds, it hides every side picture and then itself.
+            if (timer > MssgShowTime)
+            {
+                timer = 0;
+                lock1 = false;
+                foreach (Transform child in SidePics)
+                {
+                    child.gameObject.SetActive(false);
+                }
+                gameObject.SetActive(false);
+            }
+        }
+    }
+}
