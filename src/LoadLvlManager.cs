@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityEngine.EventSystems;
  
 public class LoadLvlManager : MonoBehaviour {
 	int LoadLvlI;

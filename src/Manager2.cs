@@ -54,7 +54,7 @@ public class Manager2 : MonoBehaviour {
 		// RemovedCubesList.
 		for (int i =0; i <CubesList.Count; i++) {
 			if(CubesList[i].transform.position ==PrevPos){
-				CubesList [i].renderer.enabled = false;
+				CubesList [i].GetComponent<Renderer>().enabled = false;
 				RemovedCubesList.Add(CubesList[i]);
 				CubesList.Remove(CubesList[i]);
 			}
@@ -259,7 +259,7 @@ public class Manager2 : MonoBehaviour {
 		for (int i =0; i < CubesList.Count; i++) {
 
 			if(CubesList[i].transform.position ==  PosToBeRemoved){
-				CubesList [i].renderer.enabled = false;
+				CubesList [i].GetComponent<Renderer>().enabled = false;
 				RemovedCubesList.Add(CubesList[i]);
 				CubesList.Remove(CubesList[i]);
 			}

@@ -261,7 +261,7 @@ public class Manager3D : MonoBehaviour
         if (PlayerPrefs.GetInt("Spesficlvl") == PlayerPrefs.GetInt("lvlReached"))
             PlayerPrefs.SetInt("CheckPoint", 0);
 
-        if (PlayerPrefs.GetInt("TutInit") == 1)
+        if (PlayerPrefs.GetInt("TutInit") < 2)
         {
             Loading.SetActive(true);
             PlayerPrefs.SetInt("TutInit", 2);
@@ -338,6 +338,7 @@ public class Manager3D : MonoBehaviour
         {
             if (PlayerPrefs.GetInt("Spesficlvl") == PlayerPrefs.GetInt("lvlReached"))
                 PlayerPrefs.SetInt("CheckPoint",MazeCompletedI);
+            SolCamPos();
             KeyIcon.SetActive(false);
             // Shown before coinCount is reset, so the summary shows the coins of the maze just
             // finished.

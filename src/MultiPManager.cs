@@ -43,7 +43,7 @@ public class MultiPManager : Photon.PunBehaviour
 
 	public Transform ExitDialog;
 
-	public BotPlayer botPlyrSC;
+	public botPlayer3D botPlyrSC;
 	public botPlayer3D botPlyrSC3D;
 
 	public Text TimerTxt;
@@ -265,7 +265,7 @@ public class MultiPManager : Photon.PunBehaviour
 	void SetTbarChar()
 	{
 
-	int choice = PlayerPrefs.GetInt("Char");
+	int choice = PlayerPrefs.GetInt("CharS");
 		// Choice 0 keeps the default icon already set on the bar.
 		if(choice > 0)
 		{

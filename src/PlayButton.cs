@@ -36,14 +36,14 @@ public class PlayButton : MonoBehaviour {
 		if(PlayerPrefs.GetInt ("Level") != Application.levelCount - 1){
 			for(int i =0; i < PlayerPrefs.GetInt("Level"); i++){
 				Levels[i].GetComponent<SpriteRenderer>().color = new Color(1,1,1,1);
-				Levels[i].collider.enabled = true ;
+				Levels[i].GetComponent<Collider>().enabled = true ;
 				BackLevelGlow[i].SetActive (true);
 			}
 		}
 		else if(PlayerPrefs.GetInt ("Level") == Application.levelCount -1){
 			for(int i =0; i < Application.levelCount -1; i++){
 				Levels[i].GetComponent<SpriteRenderer>().color = new Color(1,1,1,1);
-				Levels[i].collider.enabled = true ;
+				Levels[i].GetComponent<Collider>().enabled = true ;
 				BackLevelGlow[i].SetActive (true);
 			}
 		}

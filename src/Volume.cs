@@ -9,12 +9,12 @@ public class Volume : MonoBehaviour {
 		// 0 means music on and 1 means off. An unset key reads 0, so music plays by default.
 		if (PlayerPrefs.GetInt("Volume") == 0)
 		{
-			AudiGameObject.audio.Play();
+			AudiGameObject.GetComponent<AudioSource>().Play();
 		}
 		else
 		if (PlayerPrefs.GetInt("Volume") == 1)
 		{
-			AudiGameObject.audio.Stop();
+			AudiGameObject.GetComponent<AudioSource>().Stop();
 		}
 		
 		// Only the object named VolumeP chooses which toggle button starts visible.
@@ -41,7 +41,7 @@ public class Volume : MonoBehaviour {
 			PlayerPrefs.SetInt("Volume", 1);
 			VolumeOn.SetActive(false);
 			VolumeOFF.SetActive(true);
-			AudiGameObject.audio.Stop();
+			AudiGameObject.GetComponent<AudioSource>().Stop();
 		}
 		else
 		if (gameObject.name == "VolumeOFF")
@@ -49,7 +49,7 @@ public class Volume : MonoBehaviour {
 			PlayerPrefs.SetInt("Volume", 0);
 			VolumeOFF.SetActive(false);
 			VolumeOn.SetActive(true);
-			AudiGameObject.audio.Play();
+			AudiGameObject.GetComponent<AudioSource>().Play();
 		}
 	}
 	

@@ -28,7 +28,7 @@ public class managerSC : MonoBehaviour
     public bool RewAd;public RecreateMaze recMaze;
     public MultiPManager maultiPmanagerSc;
     public bool Sttime; bool MultPlyerlvl;
-    public BotPlayer BotplyrSc; public botPlayer3D BotplyrSc3D;
+    public botPlayer3D BotplyrSc; public botPlayer3D BotplyrSc3D;
     public bool NoInternet;
     private void OnEnable()
     {
@@ -50,7 +50,7 @@ public class managerSC : MonoBehaviour
         int R = PlayerPrefs.GetInt("lvl_" + PlayerPrefs.GetInt("Diffc")) + 1;
         lvlTxt.text = "Lvl " + R + "";
 
-        int Ch = PlayerPrefs.GetInt("Char");
+        int Ch = PlayerPrefs.GetInt("CharS");
         // Index 0 keeps the prefab sprite; other values must be in range of the Heroes loaded in
         // OnEnable.
         if (!Mz3D && Ch > 0)

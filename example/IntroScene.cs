@@ -1,0 +1,145 @@
+// The Intro scene as its scene file holds it: the main menu with the level map, characters,
+// Classic / MultiPlayer / Shop, shop and store dialogs, leaderboard, sound, music, ads, internet
+// check, difficulty slider, rate and Next buttons.
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class IntroScene
+{
+    public const int Levels = 15;
+
+    public static void Build()
+    {
+        var cam = B.Obj("Main Camera", tag: "MainCamera");
+        B.Add<Camera>(cam);
+        B.Add<AudioListener>(cam);
+
+        var music = B.Obj("MusicManager", tag: "MusicManager");
+        var musicSrc = B.Sound(music, "tavern");
+        music.AddComponent<MusicManager>();
+        B.Add<AdmobSC>(B.Obj("AdmobSc"));
+        var gpgs = B.Add<GPGS>(B.Obj("GPGS", tag: "GPGS"));
+        B.Add<IntroManager>(B.Obj("IntroManager"));
+
+        var canvas = B.Obj("Canvas").transform;
+        var menu = B.Obj("MazeMapManager");
+        var manager = B.Add<MazeMapManager>(menu);
+        var loader = B.Add<LoadLvlManager>(menu);
+        manager.LoadLvlManager = loader;
+        manager.BtncLickFx = B.Sound(menu);
+        gpgs.mStatusText = B.Txt("GPGSStatus", canvas, "");
+
+        manager.CoinsTxt = B.Txt("CoinsTxt", canvas, "");
+        manager.LvlScrlBar = B.Add<Scrollbar>(B.Obj("LvlScrlBar", canvas));
+        manager.LvlsP = B.Obj("LvlsP", canvas).transform;
+        for (int i = 1; i <= Levels; i++)
+        {
+            var lvl = B.Obj("Lvl" + i, manager.LvlsP);
+            B.Add<Image>(lvl).enabled = false;
+            lvl.AddComponent<Watched>();
+            B.Add<MzMapBtn>(lvl).manager = manager;
+            B.Img("Pic" + i, B.Obj("Frame" + i, lvl.transform).transform, "Level" + i);
+        }
+
+        manager.BoyH = CharButton("BoyBtn", "BoyH", canvas, manager, false);
+        manager.GirlH = CharButton("GirlBtn", "GirlH", canvas, manager, true);
+
+        manager.Gmssg = B.Dialog("Gmssg", canvas);
+        manager.MssgTxt = B.Txt("MssgTxt", manager.Gmssg.transform, "");
+        B.Add<MeesageDis>(manager.Gmssg).MssgShowTime = 3;
+
+        manager.LvlMssg = B.Dialog("LvlMssg", canvas);
+        manager.LvlMssgImg = B.Img("LvlMssgImg", manager.LvlMssg.transform, null);
+        manager.LvlMssgImg.gameObject.AddComponent<Watched>();
+        manager.LvlMssgTxt = B.Txt("LvlMssgTxt", manager.LvlMssg.transform, "");
+        manager.startMssgSC = B.Add<StartLvlMssg>(B.Obj("StartBtn", manager.LvlMssg.transform));
+        manager.startMssgSC.manager = manager;
+        CloseButton("CloseLvlMssg", manager.LvlMssg);
+
+        manager.Loading = B.Dialog("Loading", canvas);
+        B.Txt("LoadingTxt", manager.Loading.transform, "Loading...");
+
+        // Shop (opened by the Shop button, or on return from a 3D level's store button) and store.
+        manager.ShopObj = B.Dialog("ShopDialog", canvas);
+        var store = B.Dialog("StoreDialog", canvas);
+        var toStore = B.Add<BuyStore3D>(B.Obj("StoreBtn", manager.ShopObj.transform));
+        toStore.TostoreBtn = true;
+        toStore.StoreDialog = store;
+        CloseButton("CloseShop", manager.ShopObj);
+        manager.ProdATxt = B.Txt("ProdATxt", store.transform, "");
+        manager.ProdBTxt = B.Txt("ProdBTxt", store.transform, "");
+        manager.ProdCTxt = B.Txt("ProdCTxt", store.transform, "");
+        manager.ProdAdsTxt = B.Txt("ProdAdsTxt", store.transform, "");
+        manager.ProdBPerc = B.Txt("ProdBPerc", store.transform, "");
+        manager.ProdCPerc = B.Txt("ProdCPerc", store.transform, "");
+        CloseButton("CloseStore", store);
+
+        MenuButton("ClassicBtn", "Classic", canvas, manager, gpgs).Classic = true;
+        MenuButton("MultiPlayerBtn", "MultiPlayer", canvas, manager, gpgs).MultiPlayer = true;
+        MenuButton("ShopBtn", "Shop", canvas, manager, gpgs).Shop = true;
+
+        B.Add<LeaderBtn>(B.Obj("LeaderBtn", canvas));
+
+        var sound = B.Obj("SoundBtn", canvas);
+        B.Add<Image>(sound);
+        sound.AddComponent<Watched>();
+        var audio = B.Add<AudioControl>(sound);
+        audio.Mute = B.Art("Mute");
+        audio.SoundOn = B.Art("SoundOn");
+        audio.Musicpl = musicSrc;
+
+        var noInternet = B.Dialog("NoInternet", canvas);
+        B.Txt("NoInternetTxt", noInternet.transform, "No internet connection");
+        var check = B.Add<CheckInterenet>(B.Obj("InternetCheck"));
+        check.NoIntObj = noInternet;
+        check.IntroScene = true;
+        check.maincam = cam.GetComponent<AudioListener>();
+
+        var sliderObj = B.Obj("DiffcSlider", canvas);
+        var slider = B.Add<Slider>(sliderObj);
+        slider.maxValue = 100;
+        var span = B.Add<SliderSpan>(sliderObj);
+        span.xMin = 600; span.xMax = 1320;
+        var diffc = B.Add<DiffcSlider>(sliderObj);
+        diffc.DiffTxt = B.Txt("DiffTxt", canvas, "");
+        slider.onValueChanged.AddListener(diffc.CangeS);
+        B.Add<EventTrigger>(sliderObj).onPointerUp.AddListener(diffc.SliderChange);
+
+        B.Add<RateS>(B.Obj("RateBtn", canvas));
+        B.Add<NextBtn3D>(B.Obj("NextBtn", canvas));
+    }
+
+    static Image CharButton(string name, string head, Transform canvas, MazeMapManager manager, bool girl)
+    {
+        var btn = B.Add<MzMapBtn>(B.Obj(name, canvas));
+        btn.manager = manager;
+        btn.CharSelect = true;
+        btn.girl = girl;
+        var h = B.Img(head, btn.transform, head, false);
+        h.gameObject.AddComponent<Watched>();
+        return h;
+    }
+
+    static LoadLvl MenuButton(string name, string label, Transform canvas, MazeMapManager manager, GPGS gpgs)
+    {
+        var g = B.Obj(name, canvas);
+        B.Add<Image>(g).sprite = B.Art(name);
+        var b = B.Add<LoadLvl>(g);
+        b.ClSp2 = B.Art(name + "Pressed");
+        b.TxtC = B.Txt(name + "Txt", g.transform, label).transform;
+        b.click = B.Sound(g);
+        b.loadLvlManager = manager.LoadLvlManager;
+        b.manager = manager;
+        b.GooglePlay = gpgs;
+        b.ShopDialog = manager.ShopObj;
+        return b;
+    }
+
+    static void CloseButton(string name, GameObject dialog)
+    {
+        var close = B.Add<BtnsSc>(B.Obj(name, dialog.transform));
+        close.P1 = dialog;
+        close.gameObject.AddComponent<Button>().onClick.AddListener(close.CloseParent);
+    }
+}
