@@ -121,6 +121,9 @@ public static class Game
                 : g.GetComponent<InputField>() is InputField f ? f.text : null;
             if (!string.IsNullOrEmpty(text)) sb.AppendLine(g.name + ": " + text.Replace("\n", " / "));
         }
+        foreach (var g in live)
+            if (g.GetComponent<Scrollbar>() is Scrollbar bar) sb.AppendLine(g.name + " at " + bar.value.ToString("0.##", CultureInfo.InvariantCulture));
+            else if (g.GetComponent<Slider>() is Slider sl) sb.AppendLine(g.name + " at " + sl.value.ToString("0.##", CultureInfo.InvariantCulture));
         sb.AppendLine("dialogs: " + string.Join(", ", live.Where(g => g.GetComponent<Dialog>() != null).Select(g => g.name)));
         sb.AppendLine("on: " + string.Join(", ", live.Where(g => g.GetComponent<Watched>() != null && g.GetComponent<Image>() is Image i && i.enabled)
             .Select(g => g.name + (g.GetComponent<Image>().sprite is Sprite s ? "[" + s.name + "]" : ""))));
