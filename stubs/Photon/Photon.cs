@@ -59,6 +59,7 @@ public class RoomInfo
 public class Room : RoomInfo
 {
     internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
+    internal string scene;
     public int MaxPlayers { get; internal set; }
     public int PlayerCount => players.Count;
     public bool IsOpen { get; set; } = true;
@@ -91,10 +92,10 @@ public static class PhotonServer
     public static readonly List<(PhotonView view, string method, object[] args)> Sent = new List<(PhotonView, string, object[])>();
     public static IReadOnlyList<Room> Rooms => rooms;
 
-    /// <summary>Another phone opens a room with these properties.</summary>
-    public static Room AddRoom(string name, ExitGames.Client.Photon.Hashtable props, int maxPlayers = 2)
+    /// <summary>Another phone opens a room with these properties (and has loaded this scene in it).</summary>
+    public static Room AddRoom(string name, ExitGames.Client.Photon.Hashtable props, string scene = null, int maxPlayers = 2)
     {
-        var r = new Room { Name = name, MaxPlayers = maxPlayers };
+        var r = new Room { Name = name, MaxPlayers = maxPlayers, scene = scene };
         foreach (var p in props) r.CustomProperties[p.Key] = p.Value;
         r.players.Add(new PhotonPlayer("Other", false));
         rooms.Add(r);
@@ -222,7 +223,7 @@ public static class PhotonNetwork
     {
         Enter(r);
         Queue("OnJoinedRoom");
-        if (automaticallySyncScene && r.CustomProperties["curScn"] is string scene) LoadLevel(scene);
+        if (automaticallySyncScene && r.scene != null) LoadLevel(r.scene);
     }
 
     public static bool JoinRandomRoom()
@@ -255,7 +256,7 @@ public static class PhotonNetwork
     /// <summary>Loads a scene and holds the callback queue until it has loaded; the master's scene is kept for joiners.</summary>
     public static void LoadLevel(string levelName)
     {
-        if (room != null && isMasterClient && automaticallySyncScene) room.CustomProperties["curScn"] = levelName;
+        if (room != null && isMasterClient && automaticallySyncScene) room.scene = levelName;
         Hook();
         pausedAt = Time.frameCount;
         SceneManager.LoadScene(levelName);

@@ -101,21 +101,23 @@ namespace UnityEngine
         {
             get
             {
-                float m12 = 2 * (y * z - w * x), m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y);
-                float m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z), m00 = 1 - 2 * (y * y + z * z), m20 = 2 * (x * z - w * y);
-                float ex = MathF.Asin(Mathf.Clamp(-m12, -1, 1)), ey, ez;
-                if (MathF.Abs(m12) < 0.99999f) { ey = MathF.Atan2(m02, m22); ez = MathF.Atan2(m10, m11); }
-                else { ey = MathF.Atan2(-m20, m00); ez = 0; }
-                return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
+                double qx = x, qy = y, qz = z, qw = w, n = Math.Sqrt(qx * qx + qy * qy + qz * qz + qw * qw);
+                qx /= n; qy /= n; qz /= n; qw /= n;
+                double m12 = 2 * (qy * qz - qw * qx), m02 = 2 * (qx * qz + qw * qy), m22 = 1 - 2 * (qx * qx + qy * qy);
+                double m10 = 2 * (qx * qy + qw * qz), m11 = 1 - 2 * (qx * qx + qz * qz), m00 = 1 - 2 * (qy * qy + qz * qz), m20 = 2 * (qx * qz - qw * qy);
+                double ex = Math.Asin(Math.Clamp(-m12, -1, 1)), ey, ez;
+                if (Math.Abs(m12) < 0.9999999) { ey = Math.Atan2(m02, m22); ez = Math.Atan2(m10, m11); }
+                else { ey = Math.Atan2(-m20, m00); ez = 0; }
+                return new Vector3(Wrap(ex * 180 / Math.PI), Wrap(ey * 180 / Math.PI), Wrap(ez * 180 / Math.PI));
             }
         }
 
-        static float Wrap(float a)
+        static float Wrap(double a)
         {
             a %= 360; if (a < 0) a += 360;
-            float r = MathF.Round(a);
-            if (MathF.Abs(a - r) < 1e-3f) a = r;
-            return a >= 360 ? a - 360 : a;
+            double r = Math.Round(a);
+            if (Math.Abs(a - r) < 1e-3) a = r;
+            return a >= 360 ? 0f : (float)a + 0f;
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
