@@ -62,6 +62,25 @@ public static class B
         return g;
     }
 
+    /// <summary>A button in a dialog that closes it (BtnsSc.CloseParent).</summary>
+    public static void CloseButton(string name, GameObject dialog)
+    {
+        var close = Add<BtnsSc>(Obj(name, dialog.transform));
+        close.P1 = dialog;
+        close.gameObject.AddComponent<Button>().onClick.AddListener(close.CloseParent);
+    }
+
+    /// <summary>The internet check with its offline panel.</summary>
+    public static CheckInterenet InternetCheck(Transform canvas, GameObject cam)
+    {
+        var noInternet = Dialog("NoInternet", canvas);
+        Txt("NoInternetTxt", noInternet.transform, "No internet connection");
+        var check = Add<CheckInterenet>(Obj("InternetCheck"));
+        check.NoIntObj = noInternet;
+        check.maincam = cam.GetComponent<AudioListener>();
+        return check;
+    }
+
     public static AudioSource Sound(GameObject g, string clip = null)
     {
         var a = g.AddComponent<AudioSource>();

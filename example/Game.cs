@@ -22,11 +22,14 @@ public static class Game
     static readonly string[] Music = { "tavern", "Tutorial", "Western", "Cambodian", "SciFi", "Temple", "Vanishing", "Ascending",
         "Snow", "MoonlightHall", "Dungeon", "Beach", "DesertB", "TinyFairy", "FolkRound" };
 
+    /// <summary>What `show` adds in a scene.</summary>
+    static readonly Dictionary<string, Func<string>> Shows = new Dictionary<string, Func<string>> { ["Maze2D"] = Maze2DScene.Show };
+
     static void Setup()
     {
         if (setUp) return;
         setUp = true;
-        var builders = new Dictionary<string, Action> { ["Intro"] = IntroScene.Build };
+        var builders = new Dictionary<string, Action> { ["Intro"] = IntroScene.Build, ["Maze2D"] = Maze2DScene.Build };
         foreach (var name in BuildList) Host.AddScene(name, builders.TryGetValue(name, out var b) ? b : null);
         foreach (var m in Music) Resources.Register("Music/" + m, () => B.Clip(m));
         for (int i = 0; i < 3; i++) { int n = i; Resources.Register("Heroes/Char1/" + n, () => B.Art("Char1_" + n)); }
@@ -47,17 +50,25 @@ public static class Game
 
     static GameObject Find(string name) => GameObject.Find(name) ?? throw new ArgumentException("no active object named " + name);
 
+    /// <summary>As in Unity, OnMouseDown/Up reach an object through an enabled collider (one with none stands for a UI part).</summary>
+    static bool Pointable(GameObject g)
+    {
+        var c2 = g.GetComponents<Collider2D>();
+        var c3 = g.GetComponents<Collider>();
+        return c2.Length + c3.Length == 0 || c2.Any(c => c.enabled) || c3.Any(c => c.enabled);
+    }
+
     static void Down(GameObject g, Vector3 at)
     {
         Input.mousePosition = at;
-        Host.Send(g, "OnMouseDown");
+        if (Pointable(g)) Host.Send(g, "OnMouseDown");
         g.GetComponent<EventTrigger>()?.onPointerDown.Invoke();
     }
 
     static void Up(GameObject g, Vector3 at)
     {
         Input.mousePosition = at;
-        Host.Send(g, "OnMouseUp");
+        if (Pointable(g)) Host.Send(g, "OnMouseUp");
         g.GetComponent<EventTrigger>()?.onPointerUp.Invoke();
         if (g.activeInHierarchy && g.GetComponent<Button>() is Button b && b.enabled) b.onClick.Invoke();
     }
@@ -132,6 +143,7 @@ public static class Game
             if (g.GetComponent<AudioSource>() is AudioSource a && a.clip != null)
                 sb.AppendLine("music: " + a.clip.name + (a.isPlaying ? " (playing)" : " (paused)"));
         if (GameObject.FindWithTag("Player") is GameObject p) sb.AppendLine("player: " + p.transform.position);
+        if (Shows.TryGetValue(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name, out var scene)) sb.AppendLine(scene());
         if (Application.OpenedURL != null) sb.AppendLine("asked to open: " + Application.OpenedURL);
         if (PlayGamesPlatform.Instance?.Shown != null) sb.AppendLine("shown: " + PlayGamesPlatform.Instance.Shown);
         return sb.ToString().TrimEnd();

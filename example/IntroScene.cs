@@ -55,7 +55,7 @@ public static class IntroScene
         manager.LvlMssgTxt = B.Txt("LvlMssgTxt", manager.LvlMssg.transform, "");
         manager.startMssgSC = B.Add<StartLvlMssg>(B.Obj("StartBtn", manager.LvlMssg.transform));
         manager.startMssgSC.manager = manager;
-        CloseButton("CloseLvlMssg", manager.LvlMssg);
+        B.CloseButton("CloseLvlMssg", manager.LvlMssg);
 
         manager.Loading = B.Dialog("Loading", canvas);
         B.Txt("LoadingTxt", manager.Loading.transform, "Loading...");
@@ -66,14 +66,14 @@ public static class IntroScene
         var toStore = B.Add<BuyStore3D>(B.Obj("StoreBtn", manager.ShopObj.transform));
         toStore.TostoreBtn = true;
         toStore.StoreDialog = store;
-        CloseButton("CloseShop", manager.ShopObj);
+        B.CloseButton("CloseShop", manager.ShopObj);
         manager.ProdATxt = B.Txt("ProdATxt", store.transform, "");
         manager.ProdBTxt = B.Txt("ProdBTxt", store.transform, "");
         manager.ProdCTxt = B.Txt("ProdCTxt", store.transform, "");
         manager.ProdAdsTxt = B.Txt("ProdAdsTxt", store.transform, "");
         manager.ProdBPerc = B.Txt("ProdBPerc", store.transform, "");
         manager.ProdCPerc = B.Txt("ProdCPerc", store.transform, "");
-        CloseButton("CloseStore", store);
+        B.CloseButton("CloseStore", store);
 
         MenuButton("ClassicBtn", "Classic", canvas, manager, gpgs).Classic = true;
         MenuButton("MultiPlayerBtn", "MultiPlayer", canvas, manager, gpgs).MultiPlayer = true;
@@ -89,12 +89,7 @@ public static class IntroScene
         audio.SoundOn = B.Art("SoundOn");
         audio.Musicpl = musicSrc;
 
-        var noInternet = B.Dialog("NoInternet", canvas);
-        B.Txt("NoInternetTxt", noInternet.transform, "No internet connection");
-        var check = B.Add<CheckInterenet>(B.Obj("InternetCheck"));
-        check.NoIntObj = noInternet;
-        check.IntroScene = true;
-        check.maincam = cam.GetComponent<AudioListener>();
+        B.InternetCheck(canvas, cam).IntroScene = true;
 
         var sliderObj = B.Obj("DiffcSlider", canvas);
         var slider = B.Add<Slider>(sliderObj);
@@ -134,12 +129,5 @@ public static class IntroScene
         b.GooglePlay = gpgs;
         b.ShopDialog = manager.ShopObj;
         return b;
-    }
-
-    static void CloseButton(string name, GameObject dialog)
-    {
-        var close = B.Add<BtnsSc>(B.Obj(name, dialog.transform));
-        close.P1 = dialog;
-        close.gameObject.AddComponent<Button>().onClick.AddListener(close.CloseParent);
     }
 }

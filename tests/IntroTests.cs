@@ -1,8 +1,4 @@
 // The main menu's jobs, run as the example starts the game (Game.Start) and as a player taps.
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.UI;
@@ -164,44 +160,13 @@ public class IntroTests
     [Fact]
     public void InternetCheck_ShowsTheOfflinePanel_AndHidesItWhenTheWebAnswers()
     {
-        string saved = System.Environment.GetEnvironmentVariable("HTTP_PROXY");
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        try
-        {
-            // Nothing listens: the request fails as it does with no network.
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            System.Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + port);
-            Fresh();
-            Host.Run(0.5f);
-            Assert.True(Open("NoInternet"));
-
-            listener = new TcpListener(IPAddress.Loopback, port);
-            listener.Start();
-            new Thread(() =>
-            {
-                try
-                {
-                    while (true)
-                        using (var c = listener.AcceptTcpClient())
-                        {
-                            var s = c.GetStream();
-                            s.ReadExactly(new byte[1], 0, 1);
-                            var ok = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 2\r\nConnection: close\r\n\r\nok");
-                            s.Write(ok, 0, ok.Length);
-                        }
-                }
-                catch (SocketException) { }
-            }) { IsBackground = true }.Start();
-            Host.Run(3.5f);
-            Assert.False(Open("NoInternet"));
-        }
-        finally
-        {
-            listener.Stop();
-            System.Environment.SetEnvironmentVariable("HTTP_PROXY", saved);
-        }
+        using var web = new LocalWeb();
+        Fresh();
+        Host.Run(0.5f);
+        Assert.True(Open("NoInternet"));
+        web.Answer();
+        Host.Run(3.5f);
+        Assert.False(Open("NoInternet"));
     }
 
     [Theory]

@@ -1,5 +1,6 @@
 // Stand-in for Unity's drawing, sound and animation components. Nothing is drawn or played: each
-// only records its state (enabled, colour, sprite, clip, isPlaying, the last animation played).
+// only records its state (enabled, colour, sprite, clip, isPlaying, the last animation played);
+// an Animator's clip events are sent when their time comes.
 // Camera keeps its projection settings and maps screen points to the world.
 using System.Collections.Generic;
 
@@ -44,10 +45,20 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
+        sealed record ClipEvent(string state, float time, string function);
         [System.NonSerialized] readonly HashSet<string> triggers = new HashSet<string>();
+        List<ClipEvent> events = new List<ClipEvent>();
         public string LastPlayed { get; private set; }
+        /// <summary>When the last state was played (Time.time).</summary>
+        public float PlayedAt { get; private set; }
         public IReadOnlyCollection<string> Triggers => triggers;
-        public void Play(string stateName) => LastPlayed = stateName;
+        /// <summary>Host: the state's clip calls `function` on this object `time` seconds after it starts (an animation event).</summary>
+        public void AddEvent(string state, float time, string function) => events.Add(new ClipEvent(state, time, function));
+        public void Play(string stateName)
+        {
+            LastPlayed = stateName; PlayedAt = Time.time;
+            foreach (var e in events) if (e.state == stateName) Host.After(e.time, gameObject, e.function);
+        }
         public void SetTrigger(string name) => triggers.Add(name);
         public void ResetTrigger(string name) => triggers.Remove(name);
     }

@@ -1,8 +1,8 @@
 // Stand-in for the Unity player loop, not Unity API: the host (the example) registers scenes and
 // prefabs here and runs frames. Lifecycle as Unity orders it: nothing runs while a scene or prefab
 // is built; then Awake/OnEnable, sceneLoaded, and Start before a script's first Update. A frame runs
-// pending Starts, FixedUpdate, the physics step, Update, coroutines and InvokeRepeating, then the
-// frame-end work (destroys, scene load).
+// pending Starts, FixedUpdate, the physics step, Update, coroutines, InvokeRepeating and animation
+// events, then the frame-end work (destroys, scene load).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,6 +18,7 @@ namespace UnityEngine
         static readonly List<Object> toDestroy = new List<Object>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(MonoBehaviour mb, string method, float next, float rate)> invokes = new List<(MonoBehaviour, string, float, float)>();
+        static readonly List<(float at, GameObject g, string message)> timed = new List<(float, GameObject, string)>();
         static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static int building, assets;
@@ -39,7 +40,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var g in all.ToArray()) DestroyNow(g);
-            all.Clear(); toDestroy.Clear(); coroutines.Clear(); invokes.Clear();
+            all.Clear(); toDestroy.Clear(); coroutines.Clear(); invokes.Clear(); timed.Clear();
             pendingScene = null; LastLoadAsked = null; Unbuilt = null; Errors.Clear();
             building = assets = 0;
             SceneManager.active = default;
@@ -261,6 +262,9 @@ namespace UnityEngine
             catch (Exception e) { LogError(c.owner, "coroutine", e); return false; }
         }
 
+        /// <summary>Sends a message to an object's scripts after some seconds (an animation event).</summary>
+        internal static void After(float seconds, GameObject g, string message) => timed.Add((Time.time + seconds, g, message));
+
         internal static void InvokeRepeating(MonoBehaviour mb, string method, float time, float rate) => invokes.Add((mb, method, Time.time + time, rate));
 
         // ---- Scenes and frames.
@@ -307,6 +311,8 @@ namespace UnityEngine
                 if (inv.mb.Dead) { invokes.RemoveAt(i--); continue; }
                 if (Time.time >= inv.next) { invokes[i] = (inv.mb, inv.method, inv.next + inv.rate, inv.rate); Call(inv.mb, inv.method); }
             }
+            foreach (var t in timed.ToArray())
+                if (Time.time >= t.at) { timed.Remove(t); if (!t.g.destroyed) Send(t.g, t.message); }
             Input.EndFrame();
             foreach (var o in toDestroy.ToArray()) DestroyNow(o);
             toDestroy.Clear();

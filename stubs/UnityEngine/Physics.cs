@@ -97,7 +97,7 @@ namespace UnityEngine
 
         static bool Usable(GameObject g) => !g.isAsset && !g.destroyed && g.activeInHierarchy;
         static IEnumerable<Collider> Colliders3() => Host.Live().Where(Usable).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled);
-        static IEnumerable<Collider2D> Colliders2() => Host.Live().Where(Usable).SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled);
+        internal static IEnumerable<Collider2D> Colliders2() => Host.Live().Where(Usable).SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled);
 
         /// <summary>Slab test against a box; the entry distance, or null when missed.</summary>
         internal static float? Hit(Vector3 o, Vector3 d, (Vector3 min, Vector3 max) b, float max, bool startInside, int dims)
@@ -139,26 +139,33 @@ namespace UnityEngine
         {
             var now = new HashSet<(Component, Component)>();
             var objects = live.Where(Usable).ToArray();
-            var all3 = Colliders3().ToArray();
-            var all2 = Colliders2().ToArray();
+            // Each collider's box is worked out once a step.
+            var all3 = objects.SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).Select(c => (c, box: c.Box())).ToArray();
+            var all2 = objects.SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).Select(c => (c, box: c.Box())).ToArray();
             foreach (var g in objects)
             {
                 var rb = g.GetComponent<Rigidbody>();
                 if (rb != null)
                 {
                     foreach (var own in g.components.OfType<Collider>().Where(c => c.enabled).ToArray())
-                        foreach (var other in all3)
-                            if (other.gameObject != g && own.enabled && other.enabled && Usable(other.gameObject) && Overlap(own.Box(), other.Box()))
+                    {
+                        var ob = own.Box();
+                        foreach (var (other, box) in all3)
+                            if (Overlap(ob, box) && other.gameObject != g && own.enabled && other.enabled && Usable(other.gameObject))
                                 Contact(own, other, own.isTrigger || other.isTrigger, now, "", () => { if (rb.last != null) g.transform.position = rb.last.Value; }, 3);
+                    }
                     rb.last = g.transform.position;
                 }
                 var rb2 = g.GetComponent<Rigidbody2D>();
                 if (rb2 != null)
                 {
                     foreach (var own in g.components.OfType<Collider2D>().Where(c => c.enabled).ToArray())
-                        foreach (var other in all2)
-                            if (other.gameObject != g && own.enabled && other.enabled && Usable(other.gameObject) && Overlap(own.Box(), other.Box()))
+                    {
+                        var ob = own.Box();
+                        foreach (var (other, box) in all2)
+                            if (Overlap(ob, box) && other.gameObject != g && own.enabled && other.enabled && Usable(other.gameObject))
                                 Contact(own, other, own.isTrigger || other.isTrigger, now, "2D", () => { if (rb2.last != null) g.transform.position = rb2.last.Value; }, 2);
+                    }
                     rb2.last = g.transform.position;
                 }
             }
@@ -202,15 +209,16 @@ namespace UnityEngine
 
     public static class Physics2D
     {
+        /// <summary>A ray that starts inside a box does not hit that box.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             var hit = default(RaycastHit2D);
             Vector3 d = ((Vector3)direction).normalized;
             float best = float.MaxValue;
-            foreach (var c in Host.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled))
+            foreach (var c in Physics.Colliders2())
             {
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                var t = Physics.Hit(origin, d, c.Box(), distance, true, 2);
+                var t = Physics.Hit(origin, d, c.Box(), distance, false, 2);
                 if (t != null && t.Value < best) { best = t.Value; hit = new RaycastHit2D { collider = c, distance = best, point = (Vector2)((Vector3)origin + d * best) }; }
             }
             return hit;
