@@ -1,5 +1,6 @@
 // The host's scene-building helpers: plain objects, UI parts, blank placeholder art, and the
 // markers the host reads (dialogs, watched images, slider spans). No game logic lives here.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -68,6 +69,18 @@ public static class B
         var close = Add<BtnsSc>(Obj(name, dialog.transform));
         close.P1 = dialog;
         close.gameObject.AddComponent<Button>().onClick.AddListener(close.CloseParent);
+    }
+
+    /// <summary>The store dialog, opened by a StoreBtn under `opener`, with its price texts: A, B, C, ads, and B's and C's savings.</summary>
+    public static Text[] Store(Transform canvas, Transform opener)
+    {
+        var store = Dialog("StoreDialog", canvas);
+        var toStore = Add<BuyStore3D>(Obj("StoreBtn", opener));
+        toStore.TostoreBtn = true;
+        toStore.StoreDialog = store;
+        var prices = new[] { "ProdATxt", "ProdBTxt", "ProdCTxt", "ProdAdsTxt", "ProdBPerc", "ProdCPerc" }.Select(n => Txt(n, store.transform, "")).ToArray();
+        CloseButton("CloseStore", store);
+        return prices;
     }
 
     /// <summary>The internet check with its offline panel.</summary>

@@ -62,18 +62,9 @@ public static class IntroScene
 
         // Shop (opened by the Shop button, or on return from a 3D level's store button) and store.
         manager.ShopObj = B.Dialog("ShopDialog", canvas);
-        var store = B.Dialog("StoreDialog", canvas);
-        var toStore = B.Add<BuyStore3D>(B.Obj("StoreBtn", manager.ShopObj.transform));
-        toStore.TostoreBtn = true;
-        toStore.StoreDialog = store;
+        var p = B.Store(canvas, manager.ShopObj.transform);
+        (manager.ProdATxt, manager.ProdBTxt, manager.ProdCTxt, manager.ProdAdsTxt, manager.ProdBPerc, manager.ProdCPerc) = (p[0], p[1], p[2], p[3], p[4], p[5]);
         B.CloseButton("CloseShop", manager.ShopObj);
-        manager.ProdATxt = B.Txt("ProdATxt", store.transform, "");
-        manager.ProdBTxt = B.Txt("ProdBTxt", store.transform, "");
-        manager.ProdCTxt = B.Txt("ProdCTxt", store.transform, "");
-        manager.ProdAdsTxt = B.Txt("ProdAdsTxt", store.transform, "");
-        manager.ProdBPerc = B.Txt("ProdBPerc", store.transform, "");
-        manager.ProdCPerc = B.Txt("ProdCPerc", store.transform, "");
-        B.CloseButton("CloseStore", store);
 
         MenuButton("ClassicBtn", "Classic", canvas, manager, gpgs).Classic = true;
         MenuButton("MultiPlayerBtn", "MultiPlayer", canvas, manager, gpgs).MultiPlayer = true;

@@ -45,7 +45,8 @@ public class CAmControl3D : MonoBehaviour
     {
         drag = false;
         manager.PlyerCam.transform.localPosition = manager.lvlEnvSc.CamLowPos;
-        manager.PlyerCam.transform.eulerAngles = manager.lvlEnvSc.CamLowRot;
+        manager.PlyerCam.transform.localEulerAngles = manager.lvlEnvSc.CamLowRot;
+        manager.Player.GetComponent<RayCast>().CamStratPo();
         manager.MainBtns.SetActive(true);
         manager.Player.GetComponent<Rigidbody>().useGravity = true;
         gameObject.SetActive(false);

@@ -26,7 +26,8 @@ public class RayCast : MonoBehaviour
             if (hit.transform.gameObject.layer == 9 && !manager.StTime && !LvlSpc)
                 manager.EnterExit(true);
         }
-        if (CmRyB)
+        // While the overview panel is open, the camera is the panel's to move.
+        if (CmRyB && !manager.camCtrl.gameObject.activeSelf)
         {
             Transform cam = manager.PlyerCam.transform;
             Vector3 camTarget = cam.parent ? cam.parent.TransformPoint(startPos) : startPos;

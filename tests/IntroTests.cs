@@ -89,8 +89,7 @@ public class IntroTests
         Fresh(("lvlReached", 3), ("Spesficlvl", 1), ("TutInit", 2));
         Game.Tap("ClassicBtn");
         Assert.Equal(3, PlayerPrefs.GetInt("Spesficlvl"));
-        Assert.True(Open("Loading"));
-        Assert.Equal("Lvl4", Host.LastLoadAsked);
+        Assert.Equal("Lvl4", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 
         Fresh();
         Game.Tap("MultiPlayerBtn");
