@@ -30,12 +30,15 @@ public static class Game
         if (setUp) return;
         setUp = true;
         var builders = new Dictionary<string, Action> { ["Intro"] = IntroScene.Build, ["Maze2D"] = Maze2DScene.Build,
-            ["Tutorial"] = () => Level3DScene.Build(0), ["Single"] = Level3DScene.BuildSingle };
+            ["Tutorial"] = () => Level3DScene.Build(0), ["Single"] = Level3DScene.BuildSingle,
+            ["IntroMultiPlayer"] = MultiScenes.BuildLobby, ["MultiPlayer3D"] = MultiScenes.BuildRace };
         foreach (var name in BuildList.Where(n => n.StartsWith("Lvl"))) { int n = int.Parse(name.Substring(3)); builders[name] = () => Level3DScene.Build(n); }
         foreach (var name in BuildList.Where(n => n == "Tutorial" || n == "Single" || n.StartsWith("Lvl"))) Shows[name] = Level3DScene.Show;
         foreach (var name in BuildList) Host.AddScene(name, builders.TryGetValue(name, out var b) ? b : null);
         foreach (var n in new[] { 5, 6, 9, 10, 14, 15 }) Resources.Register("EnvPrefs/" + n, () => Host.BuildAsset(() => Level3DScene.Level(n)));
         Resources.Register("Extras/KeyMssg", () => Host.BuildAsset(Level3DScene.KeyMessage));
+        Resources.Register("PlayerMulti", () => Host.BuildAsset(MultiScenes.PlayerPrefab));
+        Shows["MultiPlayer3D"] = () => Level3DScene.Show() + Environment.NewLine + MultiScenes.ShowRace();
         foreach (var m in Music) Resources.Register("Music/" + m, () => B.Clip(m));
         for (int i = 0; i < 3; i++) { int n = i; Resources.Register("Heroes/Char1/" + n, () => B.Art("Char1_" + n)); }
     }
@@ -175,7 +178,8 @@ public static class Game
                 case "set": PlayerPrefs.SetInt(w[1], int.Parse(w[2])); break;
                 case "prefs": return string.Join(Environment.NewLine, PlayerPrefs.All.Select(p => p.Key + " = " + p.Value));
                 case "show": return Show();
-                default: return "unknown command: " + w[0] + " (tap, down, up, drag, swipe, key, type, wait, set, prefs, show)";
+                case "other": return MultiScenes.Other(w);
+                default: return "unknown command: " + w[0] + " (tap, down, up, drag, swipe, key, type, wait, set, prefs, show, other)";
             }
         }
         catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is FormatException || e is NullReferenceException)

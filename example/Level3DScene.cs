@@ -16,10 +16,11 @@ public static class Level3DScene
     /// <summary>Where maze i starts along z (10 long grounds lie before, between and after them).</summary>
     public static float MazeZ(int i) => 10 + 40 * i;
 
-    public static void Build(int level) => Frame(false, () => Level(level));
-    public static void BuildSingle() => Frame(true, null);
+    public static void Build(int level) { Frame(false); Level(level); }
+    public static void BuildSingle() => Frame(true);
 
-    static void Frame(bool single, System.Func<GameObject> level)
+    /// <summary>The frame of every 3D scene; the race (MultiPlayer3D) puts its own button in the exit dialog.</summary>
+    public static Manager3D Frame(bool single, bool race = false)
     {
         var managerObj = B.Obj("Manager3D", tag: "Manager3D");
         var manager = B.Add<Manager3D>(managerObj);
@@ -152,12 +153,12 @@ public static class Level3DScene
         manager.FinishLvlsFX = B.Dialog("FinishLvlsFX", null);
 
         manager.ExitDialog = B.Dialog("ExitDialog", canvas);
+        if (race) return manager;
         B.CloseButton("NoBtn", manager.ExitDialog);
         var toIntro = B.Add<NextLevel>(B.Obj("ToIntro", manager.ExitDialog.transform));
         toIntro.LoadingL = manager.Loading;
         toIntro.TimerTxt = manager.TimerTxt.gameObject;
-
-        level?.Invoke();
+        return manager;
     }
 
     static GameObject TurnButton(string name, Transform parent, System.Action down, System.Action up)
@@ -179,7 +180,7 @@ public static class Level3DScene
     }
 
     /// <summary>A box collider, its centre at `at` (local) and this size.</summary>
-    static GameObject Box(string name, Transform parent, Vector3 at, Vector3 size, string tag = null, bool trigger = false)
+    public static GameObject Box(string name, Transform parent, Vector3 at, Vector3 size, string tag = null, bool trigger = false)
     {
         var g = B.Obj(name, parent, tag: tag);
         g.transform.localPosition = at;
@@ -295,14 +296,11 @@ public static class Level3DScene
         if (manager.SolCam.gameObject.activeSelf) sb.AppendLine("solution camera: " + manager.SolCam.transform.position);
         sb.AppendLine(manager.camCtrl.gameObject.activeSelf ? "overview (CamPanel) open"
             : "controls: " + string.Join(", ", manager.MainBtns.transform.Cast<Transform>().Where(c => c.gameObject.activeInHierarchy).Select(c => c.name)));
-        if (manager.MazeCompletedI < manager.MazeCount)
-        {
-            var maze = manager.lvlEnvSc.MazesP.GetChild(manager.MazeCompletedI);
-            var key = maze.Find("Key" + manager.MazeCompletedI);
+        var maze = manager.MazeCompletedI < manager.MazeCount ? manager.lvlEnvSc.MazesP.GetChild(manager.MazeCompletedI) : null;
+        if (maze?.Find("Key" + manager.MazeCompletedI) is Transform key)
             sb.AppendLine("maze " + manager.MazeCompletedI + ": key " + (key.gameObject.activeSelf ? key.position.ToString() : "taken")
                 + ", exit " + maze.Find("Exit" + manager.MazeCompletedI).position);
-        }
-        sb.Append("next level pad: " + manager.lvlEnvSc.transform.Find("NextLvl").position);
-        return sb.ToString();
+        if (manager.lvlEnvSc.transform.Find("NextLvl") is Transform pad) sb.AppendLine("next level pad: " + pad.position);
+        return sb.ToString().TrimEnd();
     }
 }

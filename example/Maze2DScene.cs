@@ -182,7 +182,7 @@ public static class Maze2DScene
     {
         var gen = Object.FindObjectOfType<MazeGen>();
         if (gen == null || gen.AllCellsLi.Count == 0) return "";
-        var cells = gen.AllCellsLi.Select(t => t.GetComponent<CellSC>()).ToList();
+        var cells = Cells(gen.AllCellsLi);
         var marks = new Dictionary<int, char>();
         void Mark(IEnumerable<GameObject> objects, char c)
         {
@@ -194,24 +194,7 @@ public static class Maze2DScene
             else if (cells[i].Exit) marks[i] = gen.KeyB ? 'L' : 'E';
         Mark(Host.Objects.Where(g => g.GetComponent<MonsterSC>() is MonsterSC m && m.enabled), 'M');
         Mark(Host.Objects.Where(g => g.GetComponent<PlayerSC>() != null), 'P');
-        var sb = new StringBuilder();
-        for (int r = gen.Rows - 1; r >= 0; r--)
-        {
-            var top = new StringBuilder("+");
-            var mid = new StringBuilder();
-            for (int c = 0; c < gen.Clmns; c++)
-            {
-                int i = r * gen.Clmns + c;
-                var cell = cells[i];
-                top.Append(Wall(cell.Up) ? "-+" : " +");
-                mid.Append(Wall(cell.Le) ? '|' : ' ');
-                mid.Append(marks.TryGetValue(i, out var m) ? m : cell.Entrance ? 'S' : cell.CenterSP.enabled && cell.CenterSP.color == Color.green ? '*' : ' ');
-            }
-            mid.Append(Wall(cells[r * gen.Clmns + gen.Clmns - 1].Ri) ? '|' : ' ');
-            sb.AppendLine(top.ToString()).AppendLine(mid.ToString());
-        }
-        sb.Append('+');
-        for (int c = 0; c < gen.Clmns; c++) sb.Append(Wall(cells[c].Dn) ? "-+" : " +");
+        var sb = new StringBuilder(Grid(cells, gen.Rows, gen.Clmns, marks));
         if (gen.playersc.TracksP.childCount > 0) sb.AppendLine().Append("tracks: " + gen.playersc.TracksP.childCount);
         var arrows = gen.playersc.ArrowsL;
         float last = arrows.Max(a => a.LastPlayed == null ? -1 : a.PlayedAt);
@@ -220,17 +203,44 @@ public static class Maze2DScene
         return sb.ToString();
     }
 
-    static bool Wall(GameObject w) => w.activeSelf && w.GetComponent<SpriteRenderer>().enabled;
+    public static List<CellSC> Cells(List<Transform> all) => all.Select(t => t.GetComponent<CellSC>()).ToList();
 
-    /// <summary>The cell whose centre is nearest to a point (x and y).</summary>
-    public static int CellAt(List<CellSC> cells, Vector3 p)
+    /// <summary>The walls that stand (shown) and the marks given; unmarked cells show S for the entrance and * for a green hint cell.</summary>
+    public static string Grid(List<CellSC> cells, int rows, int columns, Dictionary<int, char> marks)
+    {
+        var sb = new StringBuilder();
+        for (int r = rows - 1; r >= 0; r--)
+        {
+            var top = new StringBuilder("+");
+            var mid = new StringBuilder();
+            for (int c = 0; c < columns; c++)
+            {
+                int i = r * columns + c;
+                var cell = cells[i];
+                top.Append(Wall(cell.Up) ? "-+" : " +");
+                mid.Append(Wall(cell.Le) ? '|' : ' ');
+                mid.Append(marks.TryGetValue(i, out var m) ? m : cell.Entrance ? 'S' : cell.CenterSP.enabled && cell.CenterSP.color == Color.green ? '*' : ' ');
+            }
+            mid.Append(Wall(cells[r * columns + columns - 1].Ri) ? '|' : ' ');
+            sb.AppendLine(top.ToString()).AppendLine(mid.ToString());
+        }
+        sb.Append('+');
+        for (int c = 0; c < columns; c++) sb.Append(Wall(cells[c].Dn) ? "-+" : " +");
+        return sb.ToString();
+    }
+
+    static bool Wall(GameObject w) => w.activeSelf && (w.GetComponent<SpriteRenderer>() is not SpriteRenderer s || s.enabled);
+
+    /// <summary>The cell whose centre is nearest to a point, in x and y (a 3D maze's floor: x and z).</summary>
+    public static int CellAt(List<CellSC> cells, Vector3 p, bool floor = false)
     {
         int best = 0;
         float d = float.MaxValue;
         for (int i = 0; i < cells.Count; i++)
         {
             var c = cells[i].CenterSP.transform.position;
-            float e = (c.x - p.x) * (c.x - p.x) + (c.y - p.y) * (c.y - p.y);
+            float dy = floor ? c.z - p.z : c.y - p.y;
+            float e = (c.x - p.x) * (c.x - p.x) + dy * dy;
             if (e < d) { d = e; best = i; }
         }
         return best;

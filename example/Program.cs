@@ -11,7 +11,7 @@ public static class Program
         // The phone keeps its prefs between runs; so does this file in the working folder.
         PlayerPrefs.UseFile("maze.prefs");
         Game.Start(scene);
-        Console.WriteLine("scene " + scene + " loaded; commands: tap, down, up, drag, swipe, key, type, wait, set, prefs, show");
+        Console.WriteLine("scene " + scene + " loaded; commands: tap, down, up, drag, swipe, key, type, wait, set, prefs, show, other");
         string line;
         while (!Host.Stopped && (line = Console.ReadLine()) != null)
         {

@@ -14,6 +14,7 @@ public class RayCast : MonoBehaviour
     public Vector3 LstGrnd;
     public float GroundDist = 5f;
     RaycastHit hit;
+    bool onMaze;
 
     void FixedUpdate()
     {
@@ -22,9 +23,12 @@ public class RayCast : MonoBehaviour
         if (Physics.Raycast(transform.position, Vector3.down, out hit, GroundDist, mask))
         {
             LstGrnd = hit.point;
-            // Layer 9 marks the current maze (Manager3D.ChangeMzlayers); level 11 starts its timer itself.
-            if (hit.transform.gameObject.layer == 9 && !manager.StTime && !LvlSpc)
+            // Layer 9 marks the current maze (Manager3D.ChangeMzlayers): stepping onto it starts the
+            // timer, staying on it after the maze ends does not; level 11 starts its timer itself.
+            bool maze = hit.transform.gameObject.layer == 9;
+            if (maze && !onMaze && !manager.StTime && !LvlSpc)
                 manager.EnterExit(true);
+            onMaze = maze;
         }
         // While the overview panel is open, the camera is the panel's to move.
         if (CmRyB && !manager.camCtrl.gameObject.activeSelf)

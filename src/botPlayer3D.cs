@@ -107,9 +107,9 @@ public class botPlayer3D : MonoBehaviour
         {
             KeyPV3.Add(AllCellsLi[KeyPath[i]].GetComponent<CellSC>().CenterSP.transform.position);
             // Stops at the first cell where the key path leaves the solution, and crosspointDx is
-            // the last shared cell. For example, divergence at i=4 gives 3. SolutV3 needs an entry
-            // for every i reached before divergence.
-            if (!PathCrossed & Vector3.Distance(KeyPV3[i], SolutV3[i]) > 0.5f)
+            // the last shared cell. For example, divergence at i=4 gives 3. A key path that runs on
+            // past the whole solution leaves it after the solution's last cell.
+            if (!PathCrossed & (i >= SolutV3.Count || Vector3.Distance(KeyPV3[i], SolutV3[i]) > 0.5f))
             {
                 PathCrossed = true;
                 crosspointDx = i - 1;

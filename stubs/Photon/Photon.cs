@@ -1,8 +1,8 @@
 // Stand-in for Photon PUN classic (a game server, not rebuilt): an in-process server with rooms
 // and a lobby. The local client connects, lists, creates, joins, leaves and disconnects; callbacks
-// are queued and sent to every script on the next frame; LoadLevel pauses the queue until the scene
-// has loaded. Another player exists only as the server's record (PhotonServer), which a test may add
-// and whose RPCs it may deliver.
+// are queued and sent to every script on the next frame; LoadLevel (or any scene load asked for)
+// holds the queue until the scene has loaded. Another player exists only as the server's record
+// (PhotonServer), which a test or the example's `other` commands may add, join, remove and speak for.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -59,7 +59,7 @@ public class RoomInfo
 public class Room : RoomInfo
 {
     internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
-    internal string scene;
+    internal string scene, otherPrefab;
     public int MaxPlayers { get; internal set; }
     public int PlayerCount => players.Count;
     public bool IsOpen { get; set; } = true;
@@ -68,6 +68,7 @@ public class Room : RoomInfo
     public void SetCustomProperties(ExitGames.Client.Photon.Hashtable props)
     {
         foreach (var p in props) CustomProperties[p.Key] = p.Value;
+        PhotonServer.LastPublished = CustomProperties;
         PhotonNetwork.Queue("OnPhotonCustomRoomPropertiesChanged", props);
     }
 }
@@ -77,10 +78,11 @@ public class PhotonView : UnityEngine.MonoBehaviour
     public bool isMine = true;
     public PhotonPlayer owner;
 
+    /// <summary>Runs here for All (and MasterClient on the master); what goes to the other phone is recorded.</summary>
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
         if (target == PhotonTargets.All || (target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient)) Host.Send(gameObject, methodName, parameters);
-        else PhotonServer.Sent.Add((this, methodName, parameters));
+        if (target != PhotonTargets.MasterClient || !PhotonNetwork.isMasterClient) PhotonServer.Sent.Add((this, methodName, parameters));
     }
 }
 
@@ -91,11 +93,13 @@ public static class PhotonServer
     /// <summary>RPCs sent to the other phone (it has no receiver in this process).</summary>
     public static readonly List<(PhotonView view, string method, object[] args)> Sent = new List<(PhotonView, string, object[])>();
     public static IReadOnlyList<Room> Rooms => rooms;
+    /// <summary>The room properties a client of this server set last (a maze that another phone may hold).</summary>
+    public static ExitGames.Client.Photon.Hashtable LastPublished { get; internal set; }
 
-    /// <summary>Another phone opens a room with these properties (and has loaded this scene in it).</summary>
-    public static Room AddRoom(string name, ExitGames.Client.Photon.Hashtable props, string scene = null, int maxPlayers = 2)
+    /// <summary>Another phone opens a room with these properties (and has loaded this scene in it, with its networked player from this prefab).</summary>
+    public static Room AddRoom(string name, ExitGames.Client.Photon.Hashtable props, string scene = null, int maxPlayers = 2, string playerPrefab = null)
     {
-        var r = new Room { Name = name, MaxPlayers = maxPlayers, scene = scene };
+        var r = new Room { Name = name, MaxPlayers = maxPlayers, scene = scene, otherPrefab = playerPrefab };
         foreach (var p in props) r.CustomProperties[p.Key] = p.Value;
         r.players.Add(new PhotonPlayer("Other", false));
         rooms.Add(r);
@@ -112,22 +116,35 @@ public static class PhotonServer
         return p;
     }
 
+    /// <summary>Another phone leaves the local client's room; its networked objects go with it.</summary>
+    public static void LeaveOther()
+    {
+        var p = PhotonNetwork.room.players.First(x => !x.IsLocal);
+        PhotonNetwork.room.players.Remove(p);
+        foreach (var g in Host.Objects)
+            if (g.GetComponent<PhotonView>() is PhotonView v && v.owner == p) UnityEngine.Object.Destroy(g);
+        PhotonNetwork.Queue("OnPhotonPlayerDisconnected", p);
+    }
+
     /// <summary>The other phone's copy of a networked object: instantiated here, not mine.</summary>
     public static GameObject InstantiateRemote(string prefabName, Vector3 position)
     {
         var g = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(prefabName), position, Quaternion.identity);
+        var view = g.GetComponent<PhotonView>();
+        view.isMine = false;
+        view.owner = PhotonNetwork.room?.players.FirstOrDefault(x => !x.IsLocal);
         return g;
     }
 
     /// <summary>An RPC the other phone sends to one of its objects here.</summary>
     public static void Deliver(PhotonView view, string method, params object[] args) => Host.Send(view.gameObject, method, args);
 
-    public static void Reset() { rooms.Clear(); Sent.Clear(); PhotonNetwork.Reset(); }
+    public static void Reset() { rooms.Clear(); Sent.Clear(); LastPublished = null; PhotonNetwork.Reset(); }
 }
 
 public static class PhotonNetwork
 {
-    static readonly Queue<(string name, object[] args)> queue = new Queue<(string, object[])>();
+    static readonly Queue<Action> queue = new Queue<Action>();
     static bool hooked;
     static int pausedAt = -1;
     static PhotonPlayer me;
@@ -141,10 +158,12 @@ public static class PhotonNetwork
     public static bool isMasterClient => room != null && room.Master == me;
     public static bool insideLobby => connectionStateDetailed == ClientState.JoinedLobby;
 
-    internal static void Queue(string name, params object[] args)
+    internal static void Queue(string name, params object[] args) => Later(() => { foreach (var g in Host.Objects) Host.Send(g, name, args); });
+
+    static void Later(Action a)
     {
         Hook();
-        queue.Enqueue((name, args));
+        queue.Enqueue(a);
     }
 
     static void Hook()
@@ -154,23 +173,20 @@ public static class PhotonNetwork
         Host.FrameStart += Dispatch;
     }
 
+    /// <summary>Sends the queued callbacks; a scene load asked for meanwhile holds the rest until it is done (they come after it, as over the network).</summary>
     static void Dispatch()
     {
-        while (queue.Count > 0 && pausedAt != Time.frameCount)
-        {
-            var (name, args) = queue.Dequeue();
-            foreach (var g in Host.Objects) Host.Send(g, name, args);
-        }
+        while (queue.Count > 0 && pausedAt != Time.frameCount && !Host.LoadPending) queue.Dequeue()();
     }
 
     internal static void Reset() { queue.Clear(); pausedAt = -1; room = null; me = null; connectionStateDetailed = ClientState.PeerCreated; playerName = null; automaticallySyncScene = false; }
 
+    /// <summary>Connecting until the next frame, when OnConnectedToMaster comes.</summary>
     public static bool ConnectUsingSettings(string gameVersion)
     {
         connectionStateDetailed = ClientState.ConnectingToMasterserver;
         me = new PhotonPlayer(playerName, true);
-        connectionStateDetailed = ClientState.ConnectedToMaster;
-        Queue("OnConnectedToMaster");
+        Reconnected();
         return true;
     }
 
@@ -219,11 +235,19 @@ public static class PhotonNetwork
         return true;
     }
 
+    static void Reconnected()
+    {
+        Later(() => connectionStateDetailed = ClientState.ConnectedToMaster);
+        Queue("OnConnectedToMaster");
+    }
+
+    /// <summary>Joins; the other phone's networked player is then created here, as its cached instantiation.</summary>
     static void Join(Room r)
     {
         Enter(r);
         Queue("OnJoinedRoom");
         if (automaticallySyncScene && r.scene != null) LoadLevel(r.scene);
+        if (r.otherPrefab != null) Later(() => PhotonServer.InstantiateRemote(r.otherPrefab, Vector3.zero));
     }
 
     public static bool JoinRandomRoom()
@@ -241,15 +265,17 @@ public static class PhotonNetwork
         room.players.Remove(me);
         if (room.PlayerCount == 0) PhotonServer.rooms.Remove(room);
         room = null;
-        connectionStateDetailed = ClientState.ConnectedToMaster;
+        connectionStateDetailed = ClientState.ConnectingToMasterserver;
         Queue("OnLeftRoom");
+        Reconnected();
         return true;
     }
 
+    /// <summary>Leaves the server; the peer is then as new, and may connect again.</summary>
     public static void Disconnect()
     {
         if (room != null) { room.players.Remove(me); if (room.PlayerCount == 0) PhotonServer.rooms.Remove(room); room = null; Queue("OnLeftRoom"); }
-        connectionStateDetailed = ClientState.Disconnected;
+        connectionStateDetailed = ClientState.PeerCreated;
         Queue("OnDisconnectedFromPhoton");
     }
 

@@ -270,6 +270,8 @@ namespace UnityEngine
         // ---- Scenes and frames.
 
         internal static void RequestLoad(string name) { LastLoadAsked = name; pendingScene = name; }
+        /// <summary>A scene load was asked for and is done at the end of this frame.</summary>
+        public static bool LoadPending => pendingScene != null;
 
         /// <summary>Loads a scene now (the host's start), then runs its lifecycle up to sceneLoaded.</summary>
         public static void LoadScene(string name)
