@@ -29,21 +29,8 @@ public class Level3DTests
     static Vector3 At => M.Player.position;
     static float Yaw => M.Player.eulerAngles.y;
 
-    /// <summary>Holds the walk button until the condition holds (at most some seconds).</summary>
-    static void Walk(Func until, float most = 15)
-    {
-        Game.Run("down WalkBtn");
-        for (float t = 0; t < most && !until(); t += Time.deltaTime) Host.Frame();
-        Game.Run("up WalkBtn");
-    }
-
-    /// <summary>One turn to the right (or left): the level's button, or a swipe on the swipe area.</summary>
-    static void Turn(bool right = true)
-    {
-        if (Open("RightBtn")) Game.Tap(right ? "RightBtn" : "LeftBtn");
-        else Game.Swipe("SwipeArea", 900, right ? 1100 : 700);
-        Host.Run(0.4f);
-    }
+    static void Walk(Func until, float most = 15) => Route.Walk(until, most);
+    static void Turn(bool right = true) => Route.Turn(right);
 
     /// <summary>Maze i from its entrance: in to the bay, right to the key, back, and on through the exit.</summary>
     static void SolveMaze(int i)

@@ -38,22 +38,12 @@ public class Maze2DTests
     static T On<T>(string name) => GameObject.Find(name).GetComponent<T>();
     static bool Open(string name) => GameObject.Find(name) != null;
     static string Message => On<TextMeshProUGUI>("GmssgTxt").text;
-    static List<CellSC> Cells(MazeGen gen) => gen.AllCellsLi.Select(t => t.GetComponent<CellSC>()).ToList();
+    static List<CellSC> Cells(MazeGen gen) => Maze2DScene.Cells(gen.AllCellsLi);
     static Vector3 PlayerAt(MazeGen gen) => gen.playersc.transform.position;
     static int PlayerCell(MazeGen gen) => Maze2DScene.CellAt(Cells(gen), PlayerAt(gen));
     static int Find(MazeGen gen, System.Func<CellSC, bool> what) => Cells(gen).FindIndex(c => what(c));
 
-    /// <summary>The cells a cell opens on, by direction (0 up, 1 down, 2 right, 3 left): its wall there was taken away.</summary>
-    static Dictionary<int, int> Ways(MazeGen gen, int i)
-    {
-        var c = Cells(gen)[i];
-        var ways = new Dictionary<int, int>();
-        if (!c.Up.activeSelf) ways[0] = i + gen.Clmns;
-        if (!c.Dn.activeSelf) ways[1] = i - gen.Clmns;
-        if (!c.Ri.activeSelf) ways[2] = i + 1;
-        if (!c.Le.activeSelf) ways[3] = i - 1;
-        return ways;
-    }
+    static Dictionary<int, int> Ways(MazeGen gen, int i) => Route.Ways(Cells(gen), gen.Clmns, i);
 
     static readonly int[] Back = { 1, 0, 3, 2 };
     static readonly Vector2[] Swipes = { new Vector2(0, 100), new Vector2(0, -100), new Vector2(100, 0), new Vector2(-100, 0) };
@@ -70,19 +60,7 @@ public class Maze2DTests
     static void WalkTo(MazeGen gen, int target)
     {
         for (int n = 0; n < 100 && PlayerCell(gen) != target; n++)
-        {
-            var from = new Dictionary<int, (int cell, int dir)>();
-            var queue = new Queue<int>(new[] { PlayerCell(gen) });
-            while (queue.Count > 0 && !from.ContainsKey(target))
-            {
-                int c = queue.Dequeue();
-                foreach (var (dir, next) in Ways(gen, c))
-                    if (!from.ContainsKey(next)) { from[next] = (c, dir); queue.Enqueue(next); }
-            }
-            int step = target;
-            while (from[step].cell != PlayerCell(gen)) step = from[step].cell;
-            Move(gen, from[step].dir);
-        }
+            Move(gen, Route.FirstStep(Cells(gen), gen.Clmns, PlayerCell(gen), target).dir);
         Assert.Equal(target, PlayerCell(gen));
     }
 

@@ -51,42 +51,24 @@ public class MultiTests
     static void Face(int dir)
     {
         for (int n = 0; n < 3 && Mathf.Abs(Player.eulerAngles.y - Yaws[dir]) > 1 && GameObject.Find("SwipeArea") != null; n++)
-        {
-            bool right = (Yaws[dir] - Player.eulerAngles.y + 360) % 360 <= 180;
-            Game.Swipe("SwipeArea", 900, right ? 1100 : 700);
-            Host.Run(0.4f);
-        }
+            Route.Turn((Yaws[dir] - Player.eulerAngles.y + 360) % 360 <= 180);
     }
 
     static void WalkTo(Vector3 to, int dir)
     {
         Face(dir);
-        Game.Run("down WalkBtn");
-        for (int n = 0; n < 400 && Vector3.Dot(to - Player.position, Axes[dir]) > 0.05f && GameObject.Find("WalkBtn") != null; n++) Host.Frame();
-        Game.Run("up WalkBtn");
+        Route.Walk(() => Vector3.Dot(to - Player.position, Axes[dir]) <= 0.05f, 8);
     }
 
     /// <summary>Into the entrance, then cell by cell along the maze's one route to the cell.</summary>
     static void RunTo(int target)
     {
         var cells = Cells;
-        int columns = Multi.MazegenSC.Clmns;
         if (Player.position.z < MazeZ - 0.1f) WalkTo(new Vector3(0, 0, MazeZ), 0);
         for (int n = 0; n < 200 && PlayerCell != target && GameObject.Find("WalkBtn") != null; n++)
         {
-            var from = new Dictionary<int, int> { [PlayerCell] = -1 };
-            var queue = new Queue<int>(from.Keys);
-            while (queue.Count > 0)
-            {
-                int c = queue.Dequeue();
-                var ways = new[] { (cells[c].Up, c + columns), (cells[c].Dn, c - columns), (cells[c].Ri, c + 1), (cells[c].Le, c - 1) };
-                foreach (var (wall, next) in ways)
-                    if (!wall.activeSelf && next >= 0 && next < cells.Count && !from.ContainsKey(next)) { from[next] = c; queue.Enqueue(next); }
-            }
-            int step = target;
-            while (from[step] != PlayerCell) step = from[step];
-            int d = step - PlayerCell == columns ? 0 : step - PlayerCell == -columns ? 1 : step - PlayerCell == 1 ? 2 : 3;
-            WalkTo(cells[step].transform.position, d);
+            var (step, dir) = Route.FirstStep(cells, Multi.MazegenSC.Clmns, PlayerCell, target);
+            WalkTo(cells[step].transform.position, dir);
         }
     }
 
