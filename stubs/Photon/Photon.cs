@@ -262,19 +262,25 @@ public static class PhotonNetwork
     public static bool LeaveRoom(bool becomeInactive = true)
     {
         if (room == null) return false;
+        Leave();
+        connectionStateDetailed = ClientState.ConnectingToMasterserver;
+        Reconnected();
+        return true;
+    }
+
+    /// <summary>Out of the room; an empty room is gone from the server.</summary>
+    static void Leave()
+    {
         room.players.Remove(me);
         if (room.PlayerCount == 0) PhotonServer.rooms.Remove(room);
         room = null;
-        connectionStateDetailed = ClientState.ConnectingToMasterserver;
         Queue("OnLeftRoom");
-        Reconnected();
-        return true;
     }
 
     /// <summary>Leaves the server; the peer is then as new, and may connect again.</summary>
     public static void Disconnect()
     {
-        if (room != null) { room.players.Remove(me); if (room.PlayerCount == 0) PhotonServer.rooms.Remove(room); room = null; Queue("OnLeftRoom"); }
+        if (room != null) Leave();
         connectionStateDetailed = ClientState.PeerCreated;
         Queue("OnDisconnectedFromPhoton");
     }
