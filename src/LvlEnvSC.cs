@@ -89,7 +89,7 @@ public class LvlEnvSC : MonoBehaviour
         }
        
 
-        manager.ChangeMzlayers();
+        manager.SolCamPos();
         if (StartCaMlow)
             manager.camCtrl.ExitView();
 

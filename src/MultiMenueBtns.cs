@@ -96,6 +96,7 @@ public class MultiMenueBtns : MonoBehaviour
     public void RoomListStart(string Roomnamx, int Diffclx)
     {
         RoomNameList.text = Roomnamx;
+        DifficultyTxt.text = DiffString(Diffclx);
     }
 
     private string DiffString(int Diffclx)
@@ -116,6 +117,7 @@ public class MultiMenueBtns : MonoBehaviour
     {
         BotLvldiff = UnityEngine.Random.Range(0, 5);
         RoomNameList.text = rmname;
+        DifficultyTxt.text = DiffString(BotLvldiff);
         bot = true;
     }
 

@@ -191,6 +191,7 @@ public class Level3DTests
         Assert.Equal("Check point 1 - Solve the maze ahead", On<Text>("MssgTxt").text);
         Assert.False(Open("CamPanel"));
         Assert.Equal(1, M.MazeCompletedI);
+        Assert.Equal(Level3DScene.MazeZ(1), M.SolCam.transform.position.z, 3);
 
         // Only the furthest level keeps a checkpoint.
         StartLevel(1, ("lvlReached", 3));

@@ -29,6 +29,7 @@ public class MultiTests
     static string Said => On<Text>("GmssgTxt").text;
     static MultiPManager Multi => Object.FindObjectOfType<MultiPManager>();
     static List<string> Rows => Host.Objects.Where(g => g.name == "RoomNameList").Select(g => g.GetComponent<Text>().text).ToList();
+    static List<string> Diffs => Host.Objects.Where(g => g.name == "DifficultyTxt").Select(g => g.GetComponent<Text>().text).ToList();
     static bool Green(Transform icon) => icon.GetComponent<Image>().color == Color.green;
 
     /// <summary>Creates a room of this name through the rewarded ad; the race loads and builds its maze.</summary>
@@ -95,10 +96,12 @@ public class MultiTests
         Assert.False(Open("Loading"));
         Assert.InRange(Rows.Count, 1, 3);
         Assert.All(Rows, r => Assert.Matches(@"^[^ a-z]{1,15}(\.\.\.)?$", r));
+        Assert.All(Diffs, d => Assert.Contains(d, new[] { "BEGIN.", "INTERM.", "ADVANCE", "MASTER", "EXPERT" }));
 
         PhotonServer.AddRoom("FOO", new ExitGames.Client.Photon.Hashtable { { "D", 2 } });
         Host.Frame();
         Assert.Equal("FOO", Rows.First());
+        Assert.Equal("ADVANCE", Diffs.First());
         Assert.InRange(Rows.Count, 2, 3);
 
         Game.Tap("RefreshBtn");
