@@ -11,11 +11,11 @@ public class AudioControl : MonoBehaviour {
 		if(PlayerPrefs.GetInt("Sound")==0)
 		{
 			gameObject.GetComponent<Image>().sprite = SoundOn;
-			Musicpl.Play();
+			if(Musicpl) Musicpl.Play();
 		}
 		else{
 			gameObject.GetComponent<Image>().sprite = Mute;
-			Musicpl.Pause();
+			if(Musicpl) Musicpl.Pause();
 			MuteS = true;
 		}
 	}

@@ -30,7 +30,7 @@ public class CheckInterenet : MonoBehaviour
     IEnumerator checkInternetConnection()
     {
 
-        WWW www = new WWW("http://google.com");
+        using WWW www = new WWW("http://google.com");
         yield return www;
         if (www.error == null)
         {

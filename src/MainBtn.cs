@@ -15,6 +15,12 @@ public class MainBtn : MonoBehaviour
         MouseSt = Input.mousePosition;
         lock1 = true;
     }
+    // The release position still counts; a release short of 50 pixels ends the drag with no move.
+    void OnMouseUp()
+    {
+        Update();
+        lock1 = false;
+    }
     // Update is called once per frame
     private void Update()
     {

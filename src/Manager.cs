@@ -188,7 +188,7 @@ public class Manager : MonoBehaviour {
 								MazeSolution.Remove(MazeSolution[MazeSolution.Count-1]);
 							}
 						}
-						if(i == RemovedCubesList.Count-1){
+						if(i == DeadEndRemoveList-1){
 
 							EndOfGeneration = true;
                             ExitePoint();
@@ -242,7 +242,7 @@ public class Manager : MonoBehaviour {
                     // After a backtrack, LastRemovedObj, the newest carved cell, may not touch the
                     // new cell. Its side opens only when the new cell is one step away from it in
                     // this direction.
-                    if(PosToBeRemoved.y == LastRemovedObj.transform.position.y + 1){
+                    if(PosToBeRemoved.y == LastRemovedObj.transform.position.y + 1 && PosToBeRemoved.x == LastRemovedObj.transform.position.x){
 					    lasrtRemovedT.renderer.enabled = !true;
 					    lasrtRemovedT.collider.enabled = !true;
                     }
@@ -263,7 +263,7 @@ public class Manager : MonoBehaviour {
 
 					lasrtRemovedT = LastRemovedObj.transform.FindChild("R");
 
-					if(PosToBeRemoved.x == LastRemovedObj.transform.position.x + 1){
+					if(PosToBeRemoved.x == LastRemovedObj.transform.position.x + 1 && PosToBeRemoved.y == LastRemovedObj.transform.position.y){
 						lasrtRemovedT.renderer.enabled = !true;
 						lasrtRemovedT.collider.enabled = !true;
 					}
@@ -283,7 +283,7 @@ public class Manager : MonoBehaviour {
 
 					lasrtRemovedT = LastRemovedObj.transform.FindChild("L");
 
-					if(PosToBeRemoved.x == LastRemovedObj.transform.position.x - 1){
+					if(PosToBeRemoved.x == LastRemovedObj.transform.position.x - 1 && PosToBeRemoved.y == LastRemovedObj.transform.position.y){
 						lasrtRemovedT.renderer.enabled = !true;
 						lasrtRemovedT.collider.enabled = !true;
 					}
@@ -303,13 +303,15 @@ public class Manager : MonoBehaviour {
 
 					lasrtRemovedT = LastRemovedObj.transform.FindChild("D");
 
-					if(PosToBeRemoved.y == LastRemovedObj.transform.position.y - 1){
+					if(PosToBeRemoved.y == LastRemovedObj.transform.position.y - 1 && PosToBeRemoved.x == LastRemovedObj.transform.position.x){
 						lasrtRemovedT.renderer.enabled = !true;
 						lasrtRemovedT.collider.enabled = !true;
 					}
 
 					this.Remove1 ();
 				}
+				// The resume cell's side is opened once; later carves go on from the new cell.
+				lasrtRemovedT2 = null;
 
 			}
 

@@ -109,8 +109,8 @@ public class Manager2 : MonoBehaviour {
 	}
 	/// <summary>
 	/// For each standing cube next to a carved cube, checks the cubes beyond it. A direction
-	/// qualifies when its flags match. Flags are cleared only here, once per call, so a flag set
-	/// for one candidate carries over to later candidates.
+	/// qualifies when its flags match. Flags and directions are cleared for each cube and carved
+	/// cube pair, so each carve uses only what was found for that pair.
 	/// </summary>
 	public void checkCubesAroundLastOne(){
 		bool ou = true;
@@ -118,12 +118,12 @@ public class Manager2 : MonoBehaviour {
 		DownAvail = false;
 		RightAvail = false;
 		LeftAvail= false;
-		availDirections.Clear ();
-		// Reset every flag and the direction list before a new scan.
-		UpR = false; UpL= false; UpU = false; RightU= false; RightD= false; RightR= false; RightSum= false; LeftU = false; LeftD = false; LeftL =false; LeftSum = false; DownD = false; DownR=false;
-		DownL = false; DownSum =false; UpRR= false; UpLL = false; RightUR = false; RightDR= false; LeftUL = false; LeftDL= false; DownDR = false; DownDL= false;
 		for (int i =0; i < CubesList.Count; i++) {
 			for(int j=0; j<RemovedCubesList.Count;j++){
+				availDirections.Clear ();
+				// Reset every flag and the direction list before each pair.
+				UpR = false; UpL= false; UpU = false; RightU= false; RightD= false; RightR= false; RightSum= false; LeftU = false; LeftD = false; LeftL =false; LeftSum = false; DownD = false; DownR=false;
+				DownL = false; DownSum =false; UpRR= false; UpLL = false; RightUR = false; RightDR= false; LeftUL = false; LeftDL= false; DownDR = false; DownDL= false;
 				// PrevPos follows each carved cube in turn, so RandomRemoval below carves relative
 				// to the carved cube being examined.
 				PrevPos = RemovedCubesList[j].transform.position;
@@ -175,9 +175,7 @@ public class Manager2 : MonoBehaviour {
 						}
 						
 						
-						// Unlike the other directions, down needs both lower diagonals to be
-						// absent from CubesList.
-						if(DownR==ou&&DownL==ou&&DownD==ou&&!DownDR&&!DownDL){
+						if(DownR==ou&&DownL==ou&&DownD==ou&&DownDR==ou&&DownDL==ou){
 							DownSum = true;						
 							availDirections.Add(2);
 						}
@@ -231,9 +229,10 @@ public class Manager2 : MonoBehaviour {
 						}
 					}
 				}
-				// Carves after every cube/carved-cube pair using the directions gathered so far.
-				// Remove1 appends to RemovedCubesList, so this j loop also visits new entries.
+				// Carves after every cube/carved-cube pair using the directions found for it. A carve
+				// removes CubesList[i], so the scan goes on with the cube that takes index i.
 				RandomRemoval();
+				if(availDirections.Count != 0){ i--; break; }
 			}			
 		}			
 	}

@@ -282,9 +282,9 @@ public class Manager3D : MonoBehaviour
             {
                 PlayerPrefs.SetInt("Spesficlvl", currentSpesfic + 1);
             }
-            // Compares the value read before the increment. Reaching MaxLvls through this call
-            // still loads that level, and the finish effect shows only when already on it.
-            if (curentlvl != PlayerPrefs.GetInt("MaxLvls"))
+            // Compares the chosen level read before the increment. Reaching MaxLvls through this
+            // call still loads that level, and the finish effect shows only when already on it.
+            if (currentSpesfic != PlayerPrefs.GetInt("MaxLvls"))
             {
                 Loading.SetActive(true);
                 loadLvlManager.LoadLvl();

@@ -94,8 +94,8 @@ public class MazeGen : MonoBehaviour
         // at least three paths exist.
         if(!KeyB) { SolKey = true; }else { KeyL = true; }
         float CellSize = 3.5f;
-        // Centres the grid horizontally around x 0; cells are 3.5 units apart and rows run along
-        // z.
+        // The grid's centre lies one cell and 0.12 left of x 0 (at -3.62), where the scenes' start
+        // points are laid out; cells are 3.5 units apart and rows run along z.
         float sTX = ((CellSize * (Clmns + 1) / 2) * -1)-0.12f;
         float Dpth = -9;
         for (int row = 0; row < Rows; row++)

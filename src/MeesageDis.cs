@@ -8,7 +8,7 @@ public class MeesageDis : MonoBehaviour
     bool lock1;float timer; public float MssgShowTime;
     private void OnEnable()
     {
-        lock1 = true;
+        lock1 = true; timer = 0;
     }
     // Update is called once per frame
     void Update()
@@ -16,8 +16,8 @@ public class MeesageDis : MonoBehaviour
         if (lock1)
         {
             timer += Time.deltaTime;
-            // timer resets only on expiry, so turning the object off early keeps the time already
-            // counted.
+            // timer restarts at each enable, so a message turned off early shows for its full time
+            // when it comes back.
             if (timer > MssgShowTime)
             {
                 timer = 0;lock1 = false; gameObject.SetActive(false);

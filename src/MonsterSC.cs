@@ -53,9 +53,8 @@ public class MonsterSC : MonoBehaviour
         }
         if (FreeDrCnt == 1) { ToTarg = HitsL[FreeDr]; TDir = FreeDr; return true; }
         else if(FreeDrCnt == 0) { ToTarg = HitsL[oppositeDir]; TDir = oppositeDir; return true; }
-        // At a fork TDir is not updated, so the next reverse check uses the previous heading.
         int rn = AvailbDir[UnityEngine.Random.Range(0, AvailbDir.Count)];
-         ToTarg = HitsL[rn];
+         ToTarg = HitsL[rn]; TDir = rn;
         return true;
        
     }

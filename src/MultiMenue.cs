@@ -184,7 +184,7 @@ public class MultiMenue : MonoBehaviour
 
     public void Reconnect()
     {
-        PhotonNetwork.ConnectUsingSettings("0.1");
+        PhotonNetwork.ConnectUsingSettings("0.0029");
         ConnectedToServer();
     }
 
@@ -208,7 +208,7 @@ public class MultiMenue : MonoBehaviour
                 PhotonNetwork.CreateRoom(CleanTxt(this.RoomNm.text), roomOptions, null);
             }
             else
-                print("Room name Exists, please try a diffrent name");
+                Errormssg("Room name Exists, please try a diffrent name");
         }
         else
             Errormssg("Enter Room name");
@@ -217,13 +217,17 @@ public class MultiMenue : MonoBehaviour
     public void JoinRoom()
     {
         loadingObj.SetActive(true);
+        PlayerPrefs.SetInt("ListJoin", 1);
+        PlayerPrefs.SetInt("JoinedRmBt", 0);
 
-        PhotonNetwork.JoinRoom(this.RoomNm.text);
+        PhotonNetwork.JoinRoom(CleanTxt(this.RoomNm.text));
     }
 
     public void JoinRandom()
     {
         loadingObj.SetActive(true);
+        PlayerPrefs.SetInt("ListJoin", 1);
+        PlayerPrefs.SetInt("JoinedRmBt", 0);
 
         PhotonNetwork.JoinRandomRoom();
     }

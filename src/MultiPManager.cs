@@ -100,9 +100,9 @@ public class MultiPManager : Photon.PunBehaviour
 			}
 		}
 
-		// The wait timer in Update only runs when the room was not joined from a list; when it
-		// runs out, the match switches to the bot.
-		if(PlayerPrefs.GetInt("ListJoin") == 0)
+		// The wait timer in Update only runs when the room was created here, not joined and not a
+		// bot match; when it runs out, the match switches to the bot.
+		if(PlayerPrefs.GetInt("ListJoin") == 0 && !Bot)
 		{
 			InitStt = true;
 		}
@@ -339,8 +339,10 @@ public class MultiPManager : Photon.PunBehaviour
 
 	public void GameOverFun()
 	{
-		// Increments the persisted win total, so it must run once per won match.
-		PlayerPrefs.SetInt("Twn",PlayerPrefs.GetInt("Twn")+1);	
+		// Increments the persisted win total once per won match; a loss notice that has already
+		// arrived means the match was lost.
+		if(YouLose.activeSelf != true)
+			PlayerPrefs.SetInt("Twn",PlayerPrefs.GetInt("Twn")+1);	
 		TotwinsTxt.text = "Total Wins: "+ PlayerPrefs.GetInt("Twn");
 		TotwinsGO.SetActive(true);
 		GameOverBl = true;
@@ -348,13 +350,12 @@ public class MultiPManager : Photon.PunBehaviour
 		if(Bot == false)
 		{
 			// A loss notice that has already arrived takes precedence; YouWin is not shown over
-			// it.
+			// it, and no game over is sent.
 			if(YouLose.activeSelf != true)
 			{
 				YouWin.SetActive(true);
+				MyPhotonplayerSC.SendGameOver();
 			}
-			
-			MyPhotonplayerSC.SendGameOver();
 		}
 		else
 		{

@@ -55,6 +55,8 @@ public class MusicManager : MonoBehaviour
     }
     public void ChangeMusic(int lvl)
     {
+        // A track that sets no volume of its own fades up to the default.
+        MaxSnd = 0.8f;
         // Before the tutorial is done, every scene except Intro plays the tutorial music at low
         // volume.
         if(PlayerPrefs.GetInt("TutInit")==0 & SceneManager.GetActiveScene().name != "Intro"){
@@ -75,15 +77,14 @@ public class MusicManager : MonoBehaviour
         else if (lvl == 12) { MusicName = ("TinyFairy");MaxSnd = 0.65f;}
         else if (lvl == 13) { MusicName = ("FolkRound");}
         else { MusicName = ("tavern"); }
-        audioClip = Resources.Load<AudioClip>("Music/" + MusicName);
         if(SceneManager.GetActiveScene().name == "Intro" || SceneManager.GetActiveScene().name == "IntroMultiPlayer")
         {
             // In the intro scenes the fade is skipped only when the tavern clip is already
-            // playing. Changing MusicName here has no effect because the clip has already been
-            // loaded.
+            // playing; otherwise the tavern clip fades in.
             if (MyAudioSrc.clip.name != IntroClipName) { MusicName = IntroClipName; }
             else { SwitchMusic = false; }
         }
+        audioClip = Resources.Load<AudioClip>("Music/" + MusicName);
         // SwitchMusic is false on the first call, so the first request never fades and leaves the
         // playing clip in place.
         if (SwitchMusic){ Chang = true; }

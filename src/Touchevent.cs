@@ -70,6 +70,7 @@ public class Touchevent : MonoBehaviour {
 					{
 						left.TurningRight = false;
 					}
+					firstWalk = firstRight = firstLeft = false;
 				}
 			}
 			
@@ -102,12 +103,13 @@ public class Touchevent : MonoBehaviour {
 			
 			if (Input.touchCount > 1)
 			{
-				// Lifting the second finger clears both turns, even one held by the first finger.
+				// Lifting the second finger stops what it started, and keeps what the first finger holds.
 				if (Input.GetTouch(1).phase == TouchPhase.Ended)
 				{
 					textdebug.GetComponent<TextMesh>().text = "Don";
-					right.TurningRight = false;
-					left.TurningRight = false;
+					if (!firstWalk) walk.TouchNoWalk();
+					if (!firstRight) right.TurningRight = false;
+					if (!firstLeft) left.TurningRight = false;
 				}
 			}
 			

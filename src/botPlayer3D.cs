@@ -254,7 +254,7 @@ public class botPlayer3D : MonoBehaviour
         {
             // Choosing 360 or 0 here, and -90 or 270 below, keeps the rotation lerp from swinging
             // the long way round.
-            if (BotPlyrmdl.eulerAngles.y == 270) { plyrrot.y = 360; } else { plyrrot.y = 0; }
+            if (BotPlyrmdl.eulerAngles.y > 180) { plyrrot.y = 360; } else { plyrrot.y = 0; }
             // New paths get a random sideways offset within ±1.5 across the travel axis.
             if (NwpathSl) { plyrModlpos = new Vector3(eulRot.x, eulRot.y, RandSd); }
         }
@@ -270,7 +270,7 @@ public class botPlayer3D : MonoBehaviour
         }
         else if (TDir == 3)
         {
-            if (BotPlyrmdl.eulerAngles.y == 0) { plyrrot.y = -90; } else { plyrrot.y = 270; }
+            if (BotPlyrmdl.eulerAngles.y < 90) { plyrrot.y = -90; } else { plyrrot.y = 270; }
             if (NwpathSl) { plyrModlpos = new Vector3(RandSd, eulRot.y, eulRot.z); }
         }
         RotBl = true;
@@ -552,7 +552,8 @@ public class botPlayer3D : MonoBehaviour
 
     private void Update()
     {
-        if (Lock2)
+        // The pause waits for a step in progress to end.
+        if (Lock2 && !Lock1)
         {
             if (!lckIdl)
             {

@@ -48,7 +48,8 @@ public class lvl11SC : MonoBehaviour
             PlyrPos.GetComponent<Rigidbody>().isKinematic = true; 
             lvlManager.manager.MainBtns.gameObject.SetActive(false);
             lvlManager.manager.ContrBtnSC.OnMouseUp();
-            Lock1 = true; 
+            // A new move restarts the shared timer and drops the pending delay of the last one.
+            Lock1 = true; Lock2 = false; tmr = 0;
         }
     }
 

@@ -222,8 +222,7 @@ public class managerSC : MonoBehaviour
             GameObject FireOj = Instantiate(FirePref, MonsterP);
             FireOj.GetComponent<FireSC>().enabled = true;
         }
-            // Uses the monster count, not RanFire2, for the second fire type.
-            for (int i = 0; i < RanMon; i++)
+            for (int i = 0; i < RanFire2; i++)
         {
             GameObject FireOj = Instantiate(BFirePref, MonsterP);
             FireOj.GetComponent<FireSC>().enabled = true;

@@ -216,9 +216,9 @@ public class Level3DTests
         Assert.Equal(1, PlayerPrefs.GetInt("Spesficlvl"));
         Assert.Equal(0, PlayerPrefs.GetInt("CheckPoint"));
 
-        StartLevel(1, ("lvlReached", 3));
+        StartLevel(1, ("lvlReached", 14));
         Finish();
-        Assert.Equal(3, PlayerPrefs.GetInt("lvlReached"));
+        Assert.Equal(14, PlayerPrefs.GetInt("lvlReached"));
         Assert.Equal(1, PlayerPrefs.GetInt("Spesficlvl"));
         Assert.Equal("Lvl2", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 

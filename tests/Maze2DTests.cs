@@ -134,6 +134,12 @@ public class Maze2DTests
         Move(gen, 1);
         Assert.True(start == PlayerAt(gen));
         Assert.Empty(gen.playersc.Tracks);
+        // A drag let go short of 50 pixels moves nothing, also when the pointer later goes on elsewhere.
+        var from = new Vector2(960, 540) - Swipes[Ways(gen, 5).Keys.First()];
+        Game.Drag("SwipeArea", from.x, from.y, from.x + 20, from.y + 20);
+        Game.Tap("HintBtn");
+        Host.Run(1);
+        Assert.True(start == PlayerAt(gen));
 
         // The walk goes on while a cell has one way on, besides the way back, and stops at the next junction or dead end.
         (int cell, int dir, int segments) Corridor(int cell, int dir)
@@ -251,7 +257,7 @@ public class Maze2DTests
         var monsters = hazards.Select(h => h.GetComponent<MonsterSC>()).Where(m => m != null).ToList();
         var fires = hazards.Select(h => h.GetComponent<FireSC>()).Where(f => f != null).ToList();
         Assert.InRange(monsters.Count, 2, 10 / 2 - 1);
-        Assert.Equal(monsters.Count, fires.Count(f => f.Bfire));
+        Assert.InRange(fires.Count(f => f.Bfire), 2, 7);
         Assert.InRange(fires.Count(f => !f.Bfire), 2, 7);
         var angles = new Dictionary<string, (float fire, float blue)> { ["U"] = (180, 270), ["D"] = (0, 90), ["L"] = (270, 0), ["R"] = (90, 180) };
         foreach (var f in fires)
@@ -273,6 +279,22 @@ public class Maze2DTests
         Host.Run(1);
         Assert.All(fires, f => Assert.False(f.GetComponent<BoxCollider2D>().enabled));
         Assert.All(monsters, m => Assert.True(m.transform.position != placed[monsters.IndexOf(m)]));
+
+        // From cell to cell a monster turns back only at a dead end, also after choosing at a fork.
+        var trails = monsters.Select(_ => new List<int>()).ToList();
+        for (int f = 0; f < 1500; f++)
+        {
+            Host.Frame();
+            for (int m = 0; m < monsters.Count; m++)
+            {
+                var p = monsters[m].transform.position;
+                int c = Maze2DScene.CellAt(cells, p);
+                if (Vector3.Distance(cells[c].CenterSP.transform.position, p) < 0.01f && (trails[m].Count == 0 || trails[m].Last() != c)) trails[m].Add(c);
+            }
+        }
+        foreach (var t in trails)
+            for (int i = 2; i < t.Count; i++)
+                if (t[i] == t[i - 2]) Assert.Single(Ways(gen, t[i - 1]));
 
         var entrance = PlayerAt(gen);
         Move(gen, Ways(gen, 5).Keys.First());

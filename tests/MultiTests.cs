@@ -132,6 +132,8 @@ public class MultiTests
         CreateRoom("foo");
         Assert.Equal("IntroMultiPlayer", Scene);
         Assert.Single(PhotonServer.Rooms);
+        Assert.Equal("Room name Exists, please try a diffrent name", Said);
+        Assert.False(Open("Loading"));
 
         int ads = RewardedAd.ShownCount;
         CreateRoom("my very long room name");
@@ -220,6 +222,12 @@ public class MultiTests
         Game.Tap("LeaveBtn");
         Assert.Equal("IntroMultiPlayer", Scene);
         Assert.Equal(ads + 1, InterstitialAd.ShownCount);
+
+        // Opened in bot mode with the flag a created room leaves, the race runs without the wait timer.
+        PlayerPrefs.SetInt("ListJoin", 0);
+        Game.Start("MultiPlayer3D");
+        Host.Run(1);
+        Assert.Empty(Host.Errors);
     }
 
     [Fact]
@@ -326,5 +334,19 @@ public class MultiTests
         RunTo(key);
         Assert.True(Green(multi.BarMyKey));
         Assert.Contains(PhotonServer.Sent, s => s.method == "KeyCollectedRPC");
+
+        // Joined by its name typed in any case, after creating a room: the joiner waits for no one, so no bot takes over.
+        Lobby(8);
+        CreateRoom("MAKER");
+        Game.Key("Escape");
+        Game.Tap("LeaveBtn");
+        Game.Run("other room BAR");
+        Game.Run("type RoomNm bar");
+        Game.Tap("JoinBtn");
+        Assert.Equal("MultiPlayer3D", Scene);
+        Assert.Equal("BAR", PhotonNetwork.room.Name);
+        Host.Run(80);
+        Assert.True(PhotonNetwork.connected);
+        Assert.False(Multi.botPlyrSC3D.gameObject.activeSelf);
     }
 }

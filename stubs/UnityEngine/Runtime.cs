@@ -139,8 +139,9 @@ namespace UnityEngine
         internal static void Reset() => loaded.Clear();
     }
 
-    public class WWW
+    public class WWW : IDisposable
     {
+        readonly HttpClient client;
         readonly Task<string> task;
         public string error { get; private set; }
         public string text { get; private set; }
@@ -152,8 +153,11 @@ namespace UnityEngine
             string proxy = Environment.GetEnvironmentVariable("HTTP_PROXY") ?? Environment.GetEnvironmentVariable("http_proxy");
             var handler = new HttpClientHandler { UseProxy = !string.IsNullOrEmpty(proxy) };
             if (handler.UseProxy) handler.Proxy = new WebProxy(proxy);
-            task = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(10) }.GetStringAsync(url);
+            client = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(10) };
+            task = client.GetStringAsync(url);
         }
+
+        public void Dispose() => client.Dispose();
 
         internal void Wait()
         {
