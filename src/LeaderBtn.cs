@@ -8,10 +8,10 @@ public class LeaderBtn : MonoBehaviour
     public GPGS googlePlay;
     private void Awake()
     {
-        var gpgoj = GameObject.FindWithTag("GPGS");
-        if (gpgoj)
+        var gpgsObj = GameObject.FindWithTag("GPGS");
+        if (gpgsObj)
         {
-            googlePlay = GameObject.FindWithTag("GPGS").GetComponent<GPGS>();
+            googlePlay = gpgsObj.GetComponent<GPGS>();
         }
     }
     void OnMouseDown()

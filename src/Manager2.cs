@@ -34,13 +34,13 @@ public class Manager2 : MonoBehaviour {
 		// Column i is 0..24. Row 0 is made here and rows 1..19 in the inner loop, so 25 x 20 = 500
 		// cubes.
 		for (int i =0; i <25; i++) {
-			GameObject go = Instantiate (wallsPrefab) as GameObject;
+			GameObject go = Instantiate (wallsPrefab);
 			go.transform.position = new Vector3 (50 + i, 50, 0);
 			go.transform.parent = mazeParents.transform;
 			CubesList.Add(go);
 			CubesList2.Add(go);
 			for(int j = 1; j<20; j++){
-				GameObject go1 = Instantiate (wallsPrefab) as GameObject;
+				GameObject go1 = Instantiate (wallsPrefab);
 				go1.transform.position = new Vector3 (50 + i, 50+j, 0);
 				go1.transform.parent = mazeParents.transform;
 				CubesList.Add(go1);

@@ -351,7 +351,7 @@ public class MazeGen : MonoBehaviour
     {
         if(KeyB) 
         {
-            Vector3 tpsc = CrrntCllSC.GetComponent<CellSC>().Up.transform.position;
+            Vector3 tpsc = CrrntCllSC.Up.transform.position;
             // The lock sits 0.41 units above the exit wall.
             LockPref.position = new Vector3(tpsc.x, tpsc.y+0.41f, tpsc.z);
         }

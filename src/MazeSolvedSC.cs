@@ -80,7 +80,7 @@ public class MazeSolvedSC : MonoBehaviour
                         CoinTxt.text = cnt + " COIN(S)";
                         // Truncated, not rounded. For example, 3 of 8 coins gives 0.375, shown as
                         // "37%".
-                        Perc = (float)cnt / (float)MaxCoinCnt;
+                        Perc = (float)cnt / MaxCoinCnt;
                         CoinSld.value = Perc;
                         CoinPercentTxt.text = (int)(Perc * 100) + "%";
                         CoinSfx.Play();

@@ -205,7 +205,7 @@ public class MultiMenue : MonoBehaviour
             {
                 RoomOptions roomOptions = new RoomOptions() { MaxPlayers = 2, CustomRoomPropertiesForLobby = new string[] { "D" } };
                 roomOptions.CustomRoomProperties = new ExitGames.Client.Photon.Hashtable() { { "D", PlayerPrefs.GetInt("Diffc") } };
-                PhotonNetwork.CreateRoom(CleanTxt(this.RoomNm.text), roomOptions, null);
+                PhotonNetwork.CreateRoom(roomName, roomOptions, null);
             }
             else
                 Errormssg("Room name Exists, please try a diffrent name");

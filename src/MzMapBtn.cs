@@ -15,11 +15,9 @@ public class MzMapBtn : MonoBehaviour {
      void Awake()
      {
         scrollbar = manager.LvlScrlBar;
-        int pixEnd = 60;
         // The tap tolerance is 60 pixels per 800 pixels of screen height, so it is 81 pixels on a
         // 1080-pixel screen.
-        float pixStart= (float)pixEnd/800;
-        PixlSWp = Screen.height * pixStart;
+        PixlSWp = Screen.height * (60f / 800);
      }
      public void OnMouseDown()
 	 {

@@ -5,11 +5,11 @@ public class NextBtn3D : MonoBehaviour
 {
     void OnMouseDown()
     {
-        int cmInt = SceneManager.GetActiveScene().buildIndex + 1;
+        int nextIndex = SceneManager.GetActiveScene().buildIndex + 1;
         // On the last scene in the build list, a click does nothing.
-        if (cmInt < SceneManager.sceneCountInBuildSettings)
+        if (nextIndex < SceneManager.sceneCountInBuildSettings)
         {
-            SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex + 1);
+            SceneManager.LoadScene(nextIndex);
 
         }
     }

@@ -40,9 +40,7 @@ public class PlayerContro3D : MonoBehaviour
     {
         // Swipe threshold scales with screen width at 30 px per 1280 px, e.g. 45 px on a 1920-wide
         // screen, so swipes feel the same on every resolution.
-        int refRes = 30;
-        float Refracstnc = refRes / ((float)1280);
-        pixlSWp = Screen.width * Refracstnc;
+        pixlSWp = Screen.width * (30 / 1280f);
 
         ShadeColr = new Color(0.43f, .92f, 1f, 0.6f);
         ShadeRColr = new Color(1, 1, 1, .4f);

@@ -293,7 +293,7 @@ public class PlayerSC : MonoBehaviour {
             // segment starts exactly from the cell centre.
             if (timerM >=1 ) {
                 if (DistTrack ) {
-                    DistTrack =(false) ;
+                    DistTrack =false ;
                     // The backtracked track sprite is destroyed only after the reverse step
                     // finishes, so it stays visible while it shrinks.
                     Destroy (TracksP.GetChild(TracksP.childCount-1 ).gameObject) ;

@@ -24,7 +24,7 @@ public class ShowSolution : MonoBehaviour {
 			messageBox.SetActive(true);
 			// Shows the remaining time. With timeToHint 120 and timer 45.7, 75 s remain, shown as
 			// 1 min 15 sec.
-			Txt.GetComponent<TextMesh>().text = "Hint will be enabled in " + (int)((int)timeToHint - (int)timer)/60 + " min " + ((int)timeToHint - (int)timer -((int)timeToHint - (int)timer)/60 * 60 )+ " sec";
+			Txt.GetComponent<TextMesh>().text = "Hint will be enabled in " + ((int)timeToHint - (int)timer)/60 + " min " + ((int)timeToHint - (int)timer -((int)timeToHint - (int)timer)/60 * 60 )+ " sec";
 		}
 		if (allowHint == true){
 			TopCamSolution.enabled = true;

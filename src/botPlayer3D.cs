@@ -482,7 +482,7 @@ public class botPlayer3D : MonoBehaviour
             float Dist = Vector3.Distance(CurrentSol[i], transform.position);
             if (Dist < 0.5f)
             {
-                PercentTosol = ((float)i / (float)(CurrentSol.Count - 1));
+                PercentTosol = (float)i / (CurrentSol.Count - 1);
 
                 break;
             }

@@ -95,8 +95,6 @@ public class managerSC : MonoBehaviour
     }
     public void AdjustCamPos(List<Transform> AllCellsLi, int Mzrow, int mzclmn, int lvlDiffclty)
     {
-        float OGSize = 2f * Camera.main.orthographicSize;
-        float OGwidth = OGSize * Camera.main.aspect;
         // Camera height per difficulty; a "Diffc" outside 0..4 throws.
         float[] Cdifss=new float[5] {17.2f,18.8f,21.93f,24.15f,27.46f };
         // Row-major index of the middle cell, e.g. 10 rows by 8 columns gives 5*8+4 = 44.
@@ -207,7 +205,7 @@ public class managerSC : MonoBehaviour
     }
     void CreateMonster()
     {
-        int RanNum = (int)((float)MazeGenSc.Clmns * 0.5f); print(RanNum);
+        int RanNum = (int)(MazeGenSc.Clmns * 0.5f); print(RanNum);
        int RanMon= UnityEngine.Random.Range(2, RanNum);
         int RanFire = UnityEngine.Random.Range(2, 3 + RanNum);
         int RanFire2= UnityEngine.Random.Range(2, 3 + RanNum);
