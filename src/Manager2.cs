@@ -79,19 +79,19 @@ public class Manager2 : MonoBehaviour {
 			if (RandomNumber1 == 1) {
 				PosToBeRemoved = new Vector3 (PrevPos.x, PrevPos.y + 1, 0);
 				Remove1 ();
-			};
+			}
 			if (RandomNumber1 == 2) {
 				PosToBeRemoved = new Vector3 (PrevPos.x, PrevPos.y - 1, 0);
 				Remove1 ();
-			};
+			}
 			if (RandomNumber1 == 3) {
 				PosToBeRemoved = new Vector3 (PrevPos.x + 1, PrevPos.y, 0);
 				Remove1 ();
-			};
+			}
 			if (RandomNumber1 == 4) {
 				PosToBeRemoved = new Vector3 (PrevPos.x - 1, PrevPos.y, 0);
 				Remove1 ();
-			};
+			}
 		}		
 	}	
 	public bool checkEndofLine(bool up , bool down, bool right, bool left){		

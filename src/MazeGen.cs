@@ -136,9 +136,7 @@ public class MazeGen : MonoBehaviour
         if(Thriller) { KeyB = true;return; }
         // Non-thriller levels get a key half the time.
         int Ran=Random.Range(0, 2);
-        {
-            if(Ran==1) { KeyB = true; }
-        }
+        if(Ran==1) { KeyB = true; }
     }
     void GenerateMaze()
     {
@@ -322,25 +320,22 @@ public class MazeGen : MonoBehaviour
         
        int RightDY = CrrntcellDX + Clmns;
         if (RightDY < AllCellsLi.Count & !OpenClls.Contains(RightDY))
-        { AvalbleClls.Add(RightDY); } else { }
+        { AvalbleClls.Add(RightDY); }
         int LeftDY = CrrntcellDX - Clmns;
         if (LeftDY >= 0 & !OpenClls.Contains(LeftDY))
         {
             AvalbleClls.Add(LeftDY);
         }
-        else { }
         int UpDY = CrrntcellDX + 1;
         if (UpDY < AllCellsLi.Count & !((CrrntcellDX + 1) % Clmns == 0) & !OpenClls.Contains(UpDY))
         {
             AvalbleClls.Add(UpDY);
         }
-        else { }
         int DownDY = CrrntcellDX - 1;
         if (DownDY >= 0 & !(CrrntcellDX % Clmns == 0) & !OpenClls.Contains(DownDY))
         {
             AvalbleClls.Add(DownDY);
         }
-        else { }
         if (AvalbleClls.Count > 0) { return true; }
         // Remembers cells with no closed neighbours so later rescans skip them; a cell can be
         // added more than once.

@@ -82,16 +82,16 @@ public class MazeMapManager : MonoBehaviour
     public void ChangeStoreCurrency(string prda, string prdb, string prdc, string prdads)
     {
         // ProdA 
-        ProdATxt.text = ("$" + prda);
+        ProdATxt.text = "$" + prda;
         bool isNum = float.TryParse(prda, out float prdANum);
         // ProdB
-        ProdBTxt.text = ("$" + prdb);
+        ProdBTxt.text = "$" + prdb;
         bool isBNum = float.TryParse(prdb, out float prdBNum);
         // ProdC 
-        ProdCTxt.text = ("$" + prdc);
+        ProdCTxt.text = "$" + prdc;
         bool isCNum = float.TryParse(prdc, out float prdCNum);
         // OtherText
-        ProdAdsTxt.text = ("$" + prdads);
+        ProdAdsTxt.text = "$" + prdads;
         // The percentages change only when all three prices parse; otherwise the old percentage
         // text stays.
         if (isNum & isBNum & isCNum)
@@ -99,16 +99,16 @@ public class MazeMapManager : MonoBehaviour
             // Treats A as a 400-unit pack and prices B as 1000 units and C as 1600 units. With A =
             // 4, B = 8 and C = 10, B is 20% off and C is 37.5% off, which rounds up to 38%.
             float prdcEg = prdANum / 400;
-            float perB = ((1 - prdBNum / (prdcEg * 1000)))*100;
-            float perC = ((1 - prdCNum / (prdcEg * 1600)))*100;
-            ProdBPerc.text = (Mathf.CeilToInt(perB) + "% off");
-            ProdCPerc.text = (Mathf.CeilToInt(perC) + "% off");
+            float perB = (1 - prdBNum / (prdcEg * 1000))*100;
+            float perC = (1 - prdCNum / (prdcEg * 1600))*100;
+            ProdBPerc.text = Mathf.CeilToInt(perB) + "% off";
+            ProdCPerc.text = Mathf.CeilToInt(perC) + "% off";
         }
     }
     public void ShowMsg(string mssg)
     {
         Gmssg.SetActive(true);
-        MssgTxt.text = (mssg);
+        MssgTxt.text = mssg;
     }
     public void CharSlect()
     {
@@ -123,5 +123,5 @@ public class MazeMapManager : MonoBehaviour
             GirlH.enabled = true;
         }
     }
-    public void UpdateCoins(){ CoinsTxt.text = (PlayerPrefs.GetInt("Coins") + "");}
+    public void UpdateCoins(){ CoinsTxt.text = PlayerPrefs.GetInt("Coins") + "";}
 }

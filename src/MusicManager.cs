@@ -19,7 +19,7 @@ public class MusicManager : MonoBehaviour
     // Use this for initialization
     void Awake ()
     {
-        IntroClipName = ( "tavern" );
+        IntroClipName = "tavern";
         MyAudioSrc = GetComponent<AudioSource> ();
         // The static flag keeps one music object across scenes; later copies destroy themselves in
         // Awake.
@@ -60,23 +60,23 @@ public class MusicManager : MonoBehaviour
         // Before the tutorial is done, every scene except Intro plays the tutorial music at low
         // volume.
         if(PlayerPrefs.GetInt("TutInit")==0 & SceneManager.GetActiveScene().name != "Intro"){
-            MusicName = ("Tutorial");MaxSnd = 0.3f;
+            MusicName = "Tutorial";MaxSnd = 0.3f;
         }
-        else if (lvl == 0) { MusicName = ("tavern");MaxSnd = 0.7f; }
-        else if (lvl == 1)  { MusicName = ("Western");MaxSnd = 0.95f; }
-        else if (lvl == 2) { MusicName = ("Cambodian");}
-        else if (lvl == 3) { MusicName = ("SciFi");MaxSnd = 0.65f; }
-        else if (lvl == 4) { MusicName = ("Temple");FootStpLvlFx = 0.3f; }
-        else if (lvl == 5) { MusicName = ("Vanishing");FootStpLvlFx = 0.5f;}
-        else if (lvl == 6) { MusicName = ("Ascending");}
-        else if (lvl == 7) { MusicName = ("Snow");}
-        else if (lvl == 8) { MusicName = ("MoonlightHall");}
-        else if (lvl == 9) { MusicName = ("Dungeon");FootStpLvlFx = 0.5f;}
-        else if (lvl == 10) { MusicName = ("Beach");FootStpLvlFx = 0.5f;}
-        else if (lvl == 11) { MusicName = ("DesertB");MaxSnd = 0.6f;}
-        else if (lvl == 12) { MusicName = ("TinyFairy");MaxSnd = 0.65f;}
-        else if (lvl == 13) { MusicName = ("FolkRound");}
-        else { MusicName = ("tavern"); }
+        else if (lvl == 0) { MusicName = "tavern";MaxSnd = 0.7f; }
+        else if (lvl == 1)  { MusicName = "Western";MaxSnd = 0.95f; }
+        else if (lvl == 2) { MusicName = "Cambodian";}
+        else if (lvl == 3) { MusicName = "SciFi";MaxSnd = 0.65f; }
+        else if (lvl == 4) { MusicName = "Temple";FootStpLvlFx = 0.3f; }
+        else if (lvl == 5) { MusicName = "Vanishing";FootStpLvlFx = 0.5f;}
+        else if (lvl == 6) { MusicName = "Ascending";}
+        else if (lvl == 7) { MusicName = "Snow";}
+        else if (lvl == 8) { MusicName = "MoonlightHall";}
+        else if (lvl == 9) { MusicName = "Dungeon";FootStpLvlFx = 0.5f;}
+        else if (lvl == 10) { MusicName = "Beach";FootStpLvlFx = 0.5f;}
+        else if (lvl == 11) { MusicName = "DesertB";MaxSnd = 0.6f;}
+        else if (lvl == 12) { MusicName = "TinyFairy";MaxSnd = 0.65f;}
+        else if (lvl == 13) { MusicName = "FolkRound";}
+        else { MusicName = "tavern"; }
         if(SceneManager.GetActiveScene().name == "Intro" || SceneManager.GetActiveScene().name == "IntroMultiPlayer")
         {
             // In the intro scenes the fade is skipped only when the tavern clip is already
