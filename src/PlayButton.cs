@@ -13,13 +13,13 @@ public class PlayButton : MonoBehaviour {
 	/// </summary>
 	void Start () {
 		if (PlayerPrefs.GetInt ("Char") == 1) {
-			Levels[0].GetComponent<SpriteRenderer>().color = new Color(1,1,1,1);
+			Levels[0].GetComponent<SpriteRenderer>().color = Color.white;
 			GlowBoy.SetActive (true);		
 			LevelCheck();
 			selectCharMessage.SetActive(false);
 		}
 		else if (PlayerPrefs.GetInt ("Char") == 2) {
-			Levels[0].GetComponent<SpriteRenderer>().color = new Color(1,1,1,1);
+			Levels[0].GetComponent<SpriteRenderer>().color = Color.white;
 			GlowGirl.SetActive(true);
 			selectCharMessage.SetActive (false);
 			LevelCheck();
@@ -35,14 +35,14 @@ public class PlayButton : MonoBehaviour {
 	private void LevelCheck(){
 		if(PlayerPrefs.GetInt ("Level") != Application.levelCount - 1){
 			for(int i =0; i < PlayerPrefs.GetInt("Level"); i++){
-				Levels[i].GetComponent<SpriteRenderer>().color = new Color(1,1,1,1);
+				Levels[i].GetComponent<SpriteRenderer>().color = Color.white;
 				Levels[i].GetComponent<Collider>().enabled = true ;
 				BackLevelGlow[i].SetActive (true);
 			}
 		}
 		else if(PlayerPrefs.GetInt ("Level") == Application.levelCount -1){
 			for(int i =0; i < Application.levelCount -1; i++){
-				Levels[i].GetComponent<SpriteRenderer>().color = new Color(1,1,1,1);
+				Levels[i].GetComponent<SpriteRenderer>().color = Color.white;
 				Levels[i].GetComponent<Collider>().enabled = true ;
 				BackLevelGlow[i].SetActive (true);
 			}

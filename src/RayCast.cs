@@ -19,7 +19,7 @@ public class RayCast : MonoBehaviour
     void FixedUpdate()
     {
         // Ignores the Ignore Raycast layer (2), where coins and triggers sit.
-        int mask = ~(1 << 2);
+        int mask = Physics.DefaultRaycastLayers;
         if (Physics.Raycast(transform.position, Vector3.down, out hit, GroundDist, mask))
         {
             LstGrnd = hit.point;

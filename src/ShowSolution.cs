@@ -36,7 +36,7 @@ public class ShowSolution : MonoBehaviour {
 		// Lock1 stops repeated unlocking until SolutionCam clears it after the top view closes.
 		if(timer >= timeToHint && Lock1 == false){
 			allowHint = true;
-			GetComponent<UnityEngine.UI.Image> ().color = new Color (1, 1, 1, 1);
+			GetComponent<UnityEngine.UI.Image> ().color = Color.white;
 			timer =0;
 			Lock1 = true;
 		}

@@ -23,9 +23,9 @@ public class joystick : MonoBehaviour
 	private float Ang;
 	private float DifX;
 	private float DifY;
-	Vector2 cntP = new Vector2(0,0);
+	Vector2 cntP = Vector2.zero;
 	float StickDist = 1;
-	Vector3 cntPos = new Vector3(0,0);
+	Vector3 cntPos = Vector3.zero;
 	/// <summary>
 	/// Records the player's facing and the touch point so later drags turn relative to where the
 	/// touch began.
@@ -57,12 +57,12 @@ public class joystick : MonoBehaviour
 			// Ignores drags within 30 pixels of the start point so small jitters do not spin the
 			// player.
 			if ( Vector3.Distance( MousPos, MsInitPos ) > 30 ) {
-				// Atan2(DifX, DifY) measures from the vertical axis; dividing by 0.017453292 gives
+				// Atan2(DifX, DifY) measures from the vertical axis; dividing by Mathf.Deg2Rad gives
 				// degrees and adding 180 flips it, so dragging straight up gives 180 + 180, the
 				// starting facing.
 				Ang = Mathf.Atan2( DifX, DifY );
-				testTxt.text = ((Ang / 0.017453292f + 180) + "  " + DifX + "  " + DifY);
-				PlyerAng.y = initAng + (Ang / 0.017453292f + 180);
+				testTxt.text = ((Ang / Mathf.Deg2Rad + 180) + "  " + DifX + "  " + DifY);
+				PlyerAng.y = initAng + (Ang / Mathf.Deg2Rad + 180);
 				Player.eulerAngles = PlyerAng;
 			}
 		}

@@ -92,6 +92,8 @@ namespace UnityEngine
 
     public static class Physics
     {
+        /// <summary>Every layer but Ignore Raycast (layer 2).</summary>
+        public const int DefaultRaycastLayers = ~(1 << 2);
         static HashSet<(Component, Component)> touching = new HashSet<(Component, Component)>();
         internal static void Reset() => touching.Clear();
 
