@@ -17,7 +17,7 @@ public class CheckInterenet : MonoBehaviour
     private bool Connected;
     private bool PrevConn;
     public bool IntroScene;
-    private bool firstl;
+    private bool firstChecked;
 
     void Start()
     {
@@ -43,9 +43,9 @@ public class CheckInterenet : MonoBehaviour
 
         // The first result is always applied so the offline panel starts in the right state, and
         // later results only when the state flips.
-        if (Connected != PrevConn || !firstl)
+        if (Connected != PrevConn || !firstChecked)
         {
-            firstl = true;
+            firstChecked = true;
             ConnDis(!Connected);
         }
         PrevConn = Connected;

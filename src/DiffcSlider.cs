@@ -80,8 +80,8 @@ public class DiffcSlider : MonoBehaviour
 
         PlayerPrefs.SetInt("Rw", row);
         PlayerPrefs.SetInt("Cl", clmn);
-        string KeyUS = "lvl_" + PlayerPrefs.GetInt("Diffc");
+        string lvlKey = "lvl_" + PlayerPrefs.GetInt("Diffc");
         // Writes the per-level key back to itself, creating it with 0 if it was absent.
-        PlayerPrefs.SetInt(KeyUS, PlayerPrefs.GetInt(KeyUS));
+        PlayerPrefs.SetInt(lvlKey, PlayerPrefs.GetInt(lvlKey));
     }
 }

@@ -32,13 +32,13 @@ public class FireSC : MonoBehaviour
         PostTrans = AllClls[Random.Range(MazeGenSc.Clmns, AllClls.Count)].GetComponent<CellSC>().CenterSP.transform;
         transform.position = PostTrans.position;
         int childNum = PostTrans.parent.childCount;
-        Transform mami = PostTrans.parent;
+        Transform cell = PostTrans.parent;
 
         // Only the first active wall other than the centre sets the angle; a cell with no active
         // wall keeps the previous rotation.
         for (int i = 0; i < childNum; i++)
         {
-            GameObject g = mami.GetChild(i).gameObject;
+            GameObject g = cell.GetChild(i).gameObject;
             if (g.name != "Cntr" && g.activeSelf)
             {
                 // Blue fire uses an angle 90 degrees counter-clockwise from the normal fire for

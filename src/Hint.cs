@@ -102,19 +102,19 @@ public class Hint : MonoBehaviour
             }
         }
         int endPos;
-        int Opos = 0;
+        int startPos = 0;
         if (ShowCount == 0)
         {
             endPos = MAzeSol.Count / 2 + 1;
         }
         else
         {
-            Opos = MAzeSol.Count / 2;
+            startPos = MAzeSol.Count / 2;
             endPos = MAzeSol.Count;
         }
         hintSFX.Play();
         lock2 = true;
-        AnmSolSt = Opos;
+        AnmSolSt = startPos;
         AnmSolEnd = endPos;
         ShowCount++;
         // The solution counts as fully shown only after both halves of the main path, not the key

@@ -41,10 +41,10 @@ public class LvlEnvSC : MonoBehaviour
         // use.
         manager.MazesStt(MazesP, this);
         manager.PlyerCam.farClipPlane = CamClippDist;
-        Vector3 clpScaL = manager.ClipShade.localPosition;
+        Vector3 clipPos = manager.ClipShade.localPosition;
         // Puts ClipShade 0.8 units in front of the far clip plane. For example, a clip distance of
         // 30 gives z = 29.2.
-        manager.ClipShade.localPosition = new Vector3(clpScaL.x, clpScaL.y, CamClippDist - .8f);
+        manager.ClipShade.localPosition = new Vector3(clipPos.x, clipPos.y, CamClippDist - .8f);
         if (SkyMat != null)
             RenderSettings.skybox = SkyMat;
 

@@ -117,21 +117,21 @@ public class Manager3D : MonoBehaviour
 
     public void ShowRewardAd()
     {
-        GameObject AdmobInst = GameObject.Find("AdmobSc");
-        if (AdmobInst != null)
+        GameObject adObj = GameObject.Find("AdmobSc");
+        if (adObj != null)
         {
             print("Show reward///");
-            admobsc = AdmobInst.GetComponent<AdmobSC>();
+            admobsc = adObj.GetComponent<AdmobSC>();
             admobsc.manager3D = this;
             admobsc.ShowRewardsVid();
         }
     }
     public void ShowInterAd()
     {
-        GameObject AdmobInst = GameObject.Find("AdmobSc");
-        if (AdmobInst != null)
+        GameObject adObj = GameObject.Find("AdmobSc");
+        if (adObj != null)
         {
-            admobsc = AdmobInst.GetComponent<AdmobSC>();
+            admobsc = adObj.GetComponent<AdmobSC>();
             admobsc.manager3D = this;
             admobsc.ShowInterAd(true);
         }
@@ -175,9 +175,9 @@ public class Manager3D : MonoBehaviour
 
         if (tr1 && tr2 && tr3)
         {
-            float prdA1kc = cmA / (400);
-            ProdBPerc.text = Mathf.CeilToInt((1 - (cmB / (prdA1kc * 1000))) * 100) + "% off";
-            ProdCPerc.text = Mathf.CeilToInt((1 - (cmC / (prdA1kc * 1600))) * 100) + "% off";
+            float pricePerCoin = cmA / 400;
+            ProdBPerc.text = Mathf.CeilToInt((1 - (cmB / (pricePerCoin * 1000))) * 100) + "% off";
+            ProdCPerc.text = Mathf.CeilToInt((1 - (cmC / (pricePerCoin * 1600))) * 100) + "% off";
         }
     }
 
@@ -191,8 +191,8 @@ public class Manager3D : MonoBehaviour
         if (!MazesP)
             return;
 
-        Vector3 _MzState = MazesP.GetChild(MazeCompletedI).position;
-        SolCam.transform.position = new Vector3(_MzState.x, _MzState.y + lvlEnvSc.SolCamSttng.y, _MzState.z);
+        Vector3 mazePos = MazesP.GetChild(MazeCompletedI).position;
+        SolCam.transform.position = new Vector3(mazePos.x, mazePos.y + lvlEnvSc.SolCamSttng.y, mazePos.z);
         SolCam.orthographicSize = lvlEnvSc.SolCamSttng.x;
         ChangeMzlayers();
         if (lvlEnvSc.SolCamYRot.Count > 0)

@@ -42,7 +42,7 @@ public class MazeGen : MonoBehaviour
     public managerSC manger;
     bool Multipl; public int KeyCllIndx; public bool Botlvl;
     public Transform Entrance;
-    int counterCC; int counterCC2;
+    int turnCount; int rescanCount;
     private void OnEnable()
     {
         if (manger.recMaze != null)
@@ -75,15 +75,15 @@ public class MazeGen : MonoBehaviour
     }
     void ChangeColor()
     {
-        int SelClr = CellPref.transform.childCount;
+        int partCount = CellPref.transform.childCount;
         // Random.Range with ints excludes the upper bound, so the last colour in the list is never
         // chosen.
-        Color mzcl = MazeColors[Random.Range(0, MazeColors.Count - 1)];
-        for (int i=0;i<SelClr;i++)
+        Color mazeColor = MazeColors[Random.Range(0, MazeColors.Count - 1)];
+        for (int i=0;i<partCount;i++)
         {
             if (!Mz3d)
             {
-                CellPref.transform.GetChild(i).GetComponent<SpriteRenderer>().color = mzcl;
+                CellPref.transform.GetChild(i).GetComponent<SpriteRenderer>().color = mazeColor;
             }
             
         }
@@ -170,8 +170,8 @@ public class MazeGen : MonoBehaviour
                 }
             }
             KeyCllIndx= AllPaths[KeypathIdx][AllPaths[KeypathIdx].Count-1];
-            CellSC tCllscc = AllCellsLi[KeyCllIndx].GetComponent<CellSC>();
-            KeyPref.position = tCllscc.CenterSP.transform.position; tCllscc.Key = true;
+            CellSC keyCell = AllCellsLi[KeyCllIndx].GetComponent<CellSC>();
+            KeyPref.position = keyCell.CenterSP.transform.position; keyCell.Key = true;
         }
     }
     void GetSolutionPath()
@@ -181,8 +181,8 @@ public class MazeGen : MonoBehaviour
 
         for (int s = 0; s < SolutionIndx.Count; s++)
         {
-            SpriteRenderer lj = AllCellsLi[SolutionIndx[s]].GetComponent<CellSC>().CenterSP;
-            lj.color = Color.green; lj.enabled = true;
+            SpriteRenderer centre = AllCellsLi[SolutionIndx[s]].GetComponent<CellSC>().CenterSP;
+            centre.color = Color.green; centre.enabled = true;
 
         }
        
@@ -193,7 +193,7 @@ public class MazeGen : MonoBehaviour
     /// </summary>
     void RandomTurn()
     {
-        counterCC++;
+        turnCount++;
        
         // The first time the walk reaches the last row, the path so far becomes the solution and
         // that cell gets the exit.
@@ -242,7 +242,7 @@ public class MazeGen : MonoBehaviour
                         Path.Clear();
                         for (int i = 0; i < AllPaths[p].Count; i++)
                         {
-                            counterCC2++;
+                            rescanCount++;
                             AvalbleClls.Clear();
                             int PathNum = AllPaths[p][i]; Path.Add(PathNum);
                             if (!NoGoCll.Contains(PathNum) && CheckIfAvlbNear(PathNum))
@@ -346,9 +346,9 @@ public class MazeGen : MonoBehaviour
     {
         if(KeyB) 
         {
-            Vector3 tpsc = CrrntCllSC.Up.transform.position;
+            Vector3 exitWallPos = CrrntCllSC.Up.transform.position;
             // The lock sits 0.41 units above the exit wall.
-            LockPref.position = new Vector3(tpsc.x, tpsc.y+0.41f, tpsc.z);
+            LockPref.position = new Vector3(exitWallPos.x, exitWallPos.y+0.41f, exitWallPos.z);
         }
         if (Mz3d) { CrrntCllSC.Up.SetActive(false); }else
         { CrrntCllSC.Up.GetComponent<SpriteRenderer>().enabled = false; }

@@ -98,9 +98,9 @@ public class MazeMapManager : MonoBehaviour
         {
             // Treats A as a 400-unit pack and prices B as 1000 units and C as 1600 units. With A =
             // 4, B = 8 and C = 10, B is 20% off and C is 37.5% off, which rounds up to 38%.
-            float prdcEg = prdANum / 400;
-            float perB = (1 - prdBNum / (prdcEg * 1000))*100;
-            float perC = (1 - prdCNum / (prdcEg * 1600))*100;
+            float pricePerCoin = prdANum / 400;
+            float perB = (1 - prdBNum / (pricePerCoin * 1000))*100;
+            float perC = (1 - prdCNum / (pricePerCoin * 1600))*100;
             ProdBPerc.text = Mathf.CeilToInt(perB) + "% off";
             ProdCPerc.text = Mathf.CeilToInt(perC) + "% off";
         }

@@ -53,8 +53,8 @@ public class MonsterSC : MonoBehaviour
         }
         if (FreeDrCnt == 1) { ToTarg = HitsL[FreeDr]; TDir = FreeDr; return true; }
         else if(FreeDrCnt == 0) { ToTarg = HitsL[oppositeDir]; TDir = oppositeDir; return true; }
-        int rn = AvailbDir[UnityEngine.Random.Range(0, AvailbDir.Count)];
-         ToTarg = HitsL[rn]; TDir = rn;
+        int dir = AvailbDir[UnityEngine.Random.Range(0, AvailbDir.Count)];
+         ToTarg = HitsL[dir]; TDir = dir;
         return true;
        
     }

@@ -115,12 +115,12 @@ public class MultiPManager : Photon.PunBehaviour
 		if(PlayerPrefs.GetInt("DedctCoins") > 0)
 		{
 			
-			int ded1 = PlayerPrefs.GetInt("Coins") - PlayerPrefs.GetInt("DedctCoins");
-			if(ded1<0)
+			int coins = PlayerPrefs.GetInt("Coins") - PlayerPrefs.GetInt("DedctCoins");
+			if(coins<0)
 			{
-				ded1 = 0;
+				coins = 0;
 			}
-			PlayerPrefs.SetInt("Coins",ded1);
+			PlayerPrefs.SetInt("Coins",coins);
 			PlayerPrefs.SetInt("DedctCoins",0);
 		}
 
@@ -161,13 +161,13 @@ public class MultiPManager : Photon.PunBehaviour
 				// match on both sides.
 				Mzinfo = (Vector3[])PhotonNetwork.room.CustomProperties["P1"];
 				float[] w = (float[])PhotonNetwork.room.CustomProperties["P2"];
-				int newcell = (int)PhotonNetwork.room.CustomProperties["Ex"];
+				int exitCell = (int)PhotonNetwork.room.CustomProperties["Ex"];
 				int clmn = (int)PhotonNetwork.room.CustomProperties["Cl"];
 				int rw = (int)PhotonNetwork.room.CustomProperties["Rw"];
 				int kyindx = (int)PhotonNetwork.room.CustomProperties["Ky"];
 
-				int m3coll = (int)PhotonNetwork.room.CustomProperties["Clr"];
-				int Fmm = (int)PhotonNetwork.room.CustomProperties["FM"];
+				int mzColor = (int)PhotonNetwork.room.CustomProperties["Clr"];
+				int fm = (int)PhotonNetwork.room.CustomProperties["FM"];
 				bool kybl = (bool)PhotonNetwork.room.CustomProperties["Kybl"];
 				int dffct = (int)PhotonNetwork.room.CustomProperties["Diff"];
 
@@ -176,17 +176,17 @@ public class MultiPManager : Photon.PunBehaviour
 
 				lvlDiffcty = dffct;
 			
-				List<Vector4> Mzinf = new List<Vector4>();
+				List<Vector4> mazeRec = new List<Vector4>();
 
 				// Positions and weights travel as separate arrays and are rejoined here, so w must
 				// have the same length as Mzinfo.
 				for(int k=0; k<Mzinfo.Length; k++)
 				{
-				Mzinf.Add(new Vector4(Mzinfo[k].x,Mzinfo[k].y,Mzinfo[k].z,w[k]));
+				mazeRec.Add(new Vector4(Mzinfo[k].x,Mzinfo[k].y,Mzinfo[k].z,w[k]));
 				}
 
-				recMazeSc.MazeRecL = Mzinf;
-				recMazeSc.MazeRec(newcell,rw,clmn,kyindx,kybl,dffct,m3coll,Fmm);
+				recMazeSc.MazeRecL = mazeRec;
+				recMazeSc.MazeRec(exitCell,rw,clmn,kyindx,kybl,dffct,mzColor,fm);
 			}
 		}
 		
@@ -530,39 +530,39 @@ public class MultiPManager : Photon.PunBehaviour
 		// overwrites what the joiner is using.
 		if(PhotonNetwork.room.PlayerCount == 1)
 		{	
-		List<Vector4> Mazerec0= MazegenSC.MazeRec;
+		List<Vector4> mazeRec= MazegenSC.MazeRec;
 		
-		Vector3[] Maz = new Vector3[Mazerec0.Count];
+		Vector3[] Maz = new Vector3[mazeRec.Count];
 		// The last entry of the solution path is sent as the exit cell.
-		int newcell = MazegenSC.SolutionIndx[MazegenSC.SolutionIndx.Count-1];
+		int exitCell = MazegenSC.SolutionIndx[MazegenSC.SolutionIndx.Count-1];
 		int clmn = MazegenSC.Clmns;
 		int rw = MazegenSC.Rows;
 		int kyindx = MazegenSC.KeyCllIndx;
-		int FMMM = PlayerPrefs.GetInt("CharS");
+		int fm = PlayerPrefs.GetInt("CharS");
 		bool kybl = MazegenSC.KeyB;
 		int dffct = PlayerPrefs.GetInt("Diffc");
 		lvlDiffcty = dffct;
 
-		int m3coll = 0;
+		int mzColor = 0;
 		if(Mz3D == true)
 		{
-			m3coll = manager3d.MultiMzColor;
+			mzColor = manager3d.MultiMzColor;
 		}
 		
 		
-		float[] w = new float[Mazerec0.Count];
+		float[] w = new float[mazeRec.Count];
 		int[] sol = MazegenSC.SolutionIndx.ToArray();	
 		int[] keypath = MazegenSC.AllPaths[MazegenSC.KeypathIdx].ToArray();
 
-		for(int i=0; i<Mazerec0.Count; i++)
+		for(int i=0; i<mazeRec.Count; i++)
 		{		
-			Maz[i] = new Vector3(Mazerec0[i].x,Mazerec0[i].y,Mazerec0[i].z);
-			w[i] = Mazerec0[i].w;
+			Maz[i] = new Vector3(mazeRec[i].x,mazeRec[i].y,mazeRec[i].z);
+			w[i] = mazeRec[i].w;
 		}
 
 		// Photon serializes Vector3 but not Vector4, so the weights are sent as a separate float
 		// array.
-		MazeHash = new ExitGames.Client.Photon.Hashtable(){{"P1",Maz},{"P2",w},{"Ex",newcell},{"Cl", clmn},{ "Rw", rw}, { "Ky", kyindx}, {"Kybl", kybl}, {"Diff", dffct}, {"Sli",sol}, {"Ksl",keypath}, {"Clr",m3coll},{"FM",FMMM}};
+		MazeHash = new ExitGames.Client.Photon.Hashtable(){{"P1",Maz},{"P2",w},{"Ex",exitCell},{"Cl", clmn},{ "Rw", rw}, { "Ky", kyindx}, {"Kybl", kybl}, {"Diff", dffct}, {"Sli",sol}, {"Ksl",keypath}, {"Clr",mzColor},{"FM",fm}};
 		PhotonNetwork.room.SetCustomProperties(MazeHash);
 		}
 	}
@@ -754,10 +754,10 @@ public class MultiPManager : Photon.PunBehaviour
 			if(InitStt)
 			{
 				Sttime += Time.deltaTime;
-				// ss holds minutes and ms holds seconds, so 125 s displays as "2m : 5s".
-				int ss = (int)Sttime/60;
-				int ms = (int)Sttime%60;
-				TimerTxt.text = ss+"m : "+ms+"s";
+				// 125 s displays as "2m : 5s".
+				int mins = (int)Sttime/60;
+				int secs = (int)Sttime%60;
+				TimerTxt.text = mins+"m : "+secs+"s";
 				if(Sttime > RndWtT)
 				{	
 				// The room is closed before disconnecting so no player can join a match that is

@@ -120,18 +120,18 @@ public class PlayerSC : MonoBehaviour {
         Opps =false ;
        TrMovesL.Add (Dir )  ;
        TrackIniPos = transform.position ;
-       var Trck = Instantiate (TrackPref ,TracksP ) ;
-       Transform TrckT = Trck.transform ;
-       TrckT.position = transform.position ;
-       Tracks.Add (TrckT ) ;
+       var track = Instantiate (TrackPref ,TracksP ) ;
+       Transform trackTr = track.transform ;
+       trackTr.position = transform.position ;
+       Tracks.Add (trackTr ) ;
 
       // Direction 2 keeps the prefab's default rotation.
       if (Dir ==0 ) {
-           TrckT.localEulerAngles = new Vector3 (0 ,0 ,90 ) ;
+           trackTr.localEulerAngles = new Vector3 (0 ,0 ,90 ) ;
       }else if (Dir ==1 ) {
-          TrckT.localEulerAngles = new Vector3 (0 ,0 ,-90 ) ;
+          trackTr.localEulerAngles = new Vector3 (0 ,0 ,-90 ) ;
       }else if (Dir ==3 ) {
-         TrckT.localEulerAngles = new Vector3 (0 ,0 ,180 ) ;
+         trackTr.localEulerAngles = new Vector3 (0 ,0 ,180 ) ;
       }
       CrrntTrack = Tracks [Tracks.Count-1 ] ;
       CrrntTrackSP = CrrntTrack.GetComponent<SpriteRenderer> ();
@@ -140,11 +140,11 @@ public class PlayerSC : MonoBehaviour {
     }
 
     bool CheckIfOppsDir (int Dir ) {
-        var oppDir = TrMovesL [TrMovesL.Count-1 ] ;
+        var lastDir = TrMovesL [TrMovesL.Count-1 ] ;
         // Directions pair as opposites: 0 with 1, and 2 with 3.
-        if (Dir ==0 & oppDir==1 || Dir ==1 &oppDir==0 ) {
+        if (Dir ==0 & lastDir==1 || Dir ==1 &lastDir==0 ) {
             return true ;
-        }else if (Dir ==2 & oppDir ==3 || Dir ==3 &oppDir ==2 ) {
+        }else if (Dir ==2 & lastDir ==3 || Dir ==3 &lastDir ==2 ) {
             return true ;
         } else {
             return false ;
@@ -163,45 +163,45 @@ public class PlayerSC : MonoBehaviour {
             DirCnt ++ ;
         }
 
-        int OppD = 0 ;
-        int cnt = 0 ;
-        int WhichD = 0 ;
+        int oppositeDir = 0 ;
+        int FreeDrCnt = 0 ;
+        int FreeDr = 0 ;
         if (TDir ==0 ) {
-            OppD = 1 ;
+            oppositeDir = 1 ;
         }else if (TDir ==1 ) {
-            OppD = 0 ;
+            oppositeDir = 0 ;
         }else if (TDir ==2 ) {
-            OppD = 3 ;
+            oppositeDir = 3 ;
         }else {
-            OppD = 2 ;
+            oppositeDir = 2 ;
 
         }
 
         for (int i = 0 ; i<HitsL.Count ; i ++ ) {
             // The direction the player came from is skipped, so the corridor behind is never
             // counted as a branch.
-            if (i !=OppD && HitsL [i].tag !="wl" ) {
-                cnt ++ ;
-                WhichD = i ;
+            if (i !=oppositeDir && HitsL [i].tag !="wl" ) {
+                FreeDrCnt ++ ;
+                FreeDr = i ;
                 AvailbDir.Add (i ) ;
                 
             }
         }
         // With one way out the corridor is followed automatically. In manual mode it is followed
         // only if that way is straight ahead.
-        if (cnt ==1 ) { // only 1 direction go !
+        if (FreeDrCnt ==1 ) { // only 1 direction go !
 
 
 
 
 
-            if (Manual && WhichD!=TDir ) {
+            if (Manual && FreeDr!=TDir ) {
                 return false ;
             } else {
-                ToTarg = HitsL [WhichD ] ;
+                ToTarg = HitsL [FreeDr ] ;
                 SendToMulti () ;
-                if (!Thrillr)GetNewTrack (WhichD ) ;
-                TDir = WhichD ;
+                if (!Thrillr)GetNewTrack (FreeDr ) ;
+                TDir = FreeDr ;
                 return true ;
             }
 
@@ -210,12 +210,12 @@ public class PlayerSC : MonoBehaviour {
 
 
             
-        } else if (cnt ==0 ) {
+        } else if (FreeDrCnt ==0 ) {
             // At a dead end the target is set back toward the way in, and false stops the movement
             // so the player picks the next move.
-            ToTarg = HitsL [OppD] ;
-            TDir = OppD ;
-            if (!Manual && Thrillr)ArrowsL [OppD].Play ("Arrow") ;
+            ToTarg = HitsL [oppositeDir] ;
+            TDir = oppositeDir ;
+            if (!Manual && Thrillr)ArrowsL [oppositeDir].Play ("Arrow") ;
 
             if (!Manual )StepSFX.Play () ;
             return false  ;
@@ -226,7 +226,7 @@ public class PlayerSC : MonoBehaviour {
                 }
             }
 
-            if (!Manual && Thrillr)ArrowsL [OppD].Play ("Arrow") ;
+            if (!Manual && Thrillr)ArrowsL [oppositeDir].Play ("Arrow") ;
             if (!Manual )StepSFX.Play () ;
 
             return false ;
@@ -306,8 +306,8 @@ public class PlayerSC : MonoBehaviour {
                 timerM =0 ;
                 InitPos = ToTarg.position ;
                 transform.position = ToTarg.position ;
-                var Cels = ToTarg.parent.GetComponent<CellSC> () ;
-                if (Cels.Exit ) { //to exit block
+                var cell = ToTarg.parent.GetComponent<CellSC> () ;
+                if (cell.Exit ) { //to exit block
 
                     // The exit blocks the player while the maze's key is still uncollected.
                     if (MazeGenSC.KeyB ) {
@@ -318,12 +318,12 @@ public class PlayerSC : MonoBehaviour {
                         manager.GameOver (ToTarg.parent);
                     }
                     Lock1 =false ;
-                } else if (Cels.Key ) { // to the key block
+                } else if (cell.Key ) { // to the key block
 
                     // Clearing both flags stops the key being collected again and lets the next
                     // exit check pass.
                     MazeGenSC.KeyB =false ;
-                    Cels.Key =false ;
+                    cell.Key =false ;
                     manager.UnlockExit () ;
                     if (MultiPl) {PlayerMult.SendKeyCollected () ; }
                     if (MyKeyIcon ) {

@@ -46,8 +46,8 @@ public class RecreateMaze : MonoBehaviour
         CellSC exit = AllCells[exitCell].GetComponent<CellSC>();
         if (keyB)
         {
-            Vector3 tpsc = exit.Up.transform.position;
-            mazeGen.LockPref.position = new Vector3(tpsc.x, tpsc.y + 0.41f, tpsc.z);
+            Vector3 exitWallPos = exit.Up.transform.position;
+            mazeGen.LockPref.position = new Vector3(exitWallPos.x, exitWallPos.y + 0.41f, exitWallPos.z);
             CellSC keyCell = AllCells[keyIdx].GetComponent<CellSC>();
             mazeGen.KeyPref.position = keyCell.CenterSP.transform.position;
             keyCell.Key = true;

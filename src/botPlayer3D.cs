@@ -213,30 +213,30 @@ public class botPlayer3D : MonoBehaviour
             GetHitTrans(DirCnt, false);
             DirCnt++;
         }
-        int DirC = 0;
-        int DirP = 0, DirPPos = 0;
-        if (TDir == 0) { DirC = 1; } else if (TDir == 1) { DirC = 0; }
-        else if (TDir == 2) { DirC = 3; } else { DirC = 2; }
+        int oppositeDir = 0;
+        int FreeDrCnt = 0, FreeDr = 0;
+        if (TDir == 0) { oppositeDir = 1; } else if (TDir == 1) { oppositeDir = 0; }
+        else if (TDir == 2) { oppositeDir = 3; } else { oppositeDir = 2; }
         for (int i = 0; i < HitsL.Count; i++)
         {
-            if (i != DirC)
+            if (i != oppositeDir)
             {
-                if (HitsL[i].tag != "wl") { DirP++; DirPPos = i; AvailbDir.Add(i); }
+                if (HitsL[i].tag != "wl") { FreeDrCnt++; FreeDr = i; AvailbDir.Add(i); }
             }
         }
-        if (DirP == 1)
+        if (FreeDrCnt == 1)
         {
-            ToTarg = HitsL[DirPPos];
+            ToTarg = HitsL[FreeDr];
             ToTargPos = ToTarg.position;
-            TDir = DirPPos;
+            TDir = FreeDr;
             PlyerFacing(false);
             return true;
         }
-        else if (DirP == 0)
+        else if (FreeDrCnt == 0)
         {
-            ToTarg = HitsL[DirC];
+            ToTarg = HitsL[oppositeDir];
             ToTargPos = ToTarg.position;
-            TDir = DirC;
+            TDir = oppositeDir;
             PlyerFacing(false);
             return false;
         }
@@ -249,29 +249,29 @@ public class botPlayer3D : MonoBehaviour
     void PlyerFacing(bool NwpathSl)
     {
         float RandSd = Random.Range(-1.5f, 1.5f);
-        Vector3 eulRot = BotPlyrmdl.localPosition;
+        Vector3 modelPos = BotPlyrmdl.localPosition;
         if (TDir == 0)
         {
             // Choosing 360 or 0 here, and -90 or 270 below, keeps the rotation lerp from swinging
             // the long way round.
             if (BotPlyrmdl.eulerAngles.y > 180) { plyrrot.y = 360; } else { plyrrot.y = 0; }
             // New paths get a random sideways offset within ±1.5 across the travel axis.
-            if (NwpathSl) { plyrModlpos = new Vector3(eulRot.x, eulRot.y, RandSd); }
+            if (NwpathSl) { plyrModlpos = new Vector3(modelPos.x, modelPos.y, RandSd); }
         }
         else if (TDir == 1)
         {
             plyrrot.y = 180;
-            if (NwpathSl) { plyrModlpos = new Vector3(eulRot.x, eulRot.y, RandSd); }
+            if (NwpathSl) { plyrModlpos = new Vector3(modelPos.x, modelPos.y, RandSd); }
         }
         else if (TDir == 2)
         {
             plyrrot.y = 90;
-            if (NwpathSl) { plyrModlpos = new Vector3(RandSd, eulRot.y, eulRot.z); }
+            if (NwpathSl) { plyrModlpos = new Vector3(RandSd, modelPos.y, modelPos.z); }
         }
         else if (TDir == 3)
         {
             if (BotPlyrmdl.eulerAngles.y < 90) { plyrrot.y = -90; } else { plyrrot.y = 270; }
-            if (NwpathSl) { plyrModlpos = new Vector3(RandSd, eulRot.y, eulRot.z); }
+            if (NwpathSl) { plyrModlpos = new Vector3(RandSd, modelPos.y, modelPos.z); }
         }
         RotBl = true;
     }
@@ -445,7 +445,7 @@ public class botPlayer3D : MonoBehaviour
     /// </summary>
     void RevertToPath()
     {
-        int DirC4 = PosToDir(DivertLst[DivertLst.Count - 1]);
+        int dir = PosToDir(DivertLst[DivertLst.Count - 1]);
         DivertLst.RemoveAt(DivertLst.Count - 1);
         if (DivertLst.Count > 0)
         {
@@ -455,7 +455,7 @@ public class botPlayer3D : MonoBehaviour
         {
             Reverting = false;
         }
-        MoveP(DirC4);
+        MoveP(dir);
     }
     /// <summary>
     /// Uses a 0.1 tolerance. Anything not clearly along x or +z maps to -z.
@@ -495,28 +495,28 @@ public class botPlayer3D : MonoBehaviour
     /// </summary>
     void FindDirc()
     {
-        int filli = 0;
+        int next = 0;
         for (int i = 0; i < CurrentSol.Count; i++)
         {
             float Dist = Vector3.Distance(CurrentSol[i], transform.position);
             if (Dist < 0.5f)
             {
-                filli = i + 1;
+                next = i + 1;
                 break;
             }
         }
-        if (filli < CurrentSol.Count)
+        if (next < CurrentSol.Count)
         {
-            if (CurrentSol[filli].x - transform.position.x > 0.1f)
+            if (CurrentSol[next].x - transform.position.x > 0.1f)
             { MoveP(2); }
-            else if (CurrentSol[filli].x - transform.position.x < -0.1f)
+            else if (CurrentSol[next].x - transform.position.x < -0.1f)
             { MoveP(3); }
-            else if (CurrentSol[filli].z - transform.position.z > 0.1f)
+            else if (CurrentSol[next].z - transform.position.z > 0.1f)
             { MoveP(0); }
-            else if (CurrentSol[filli].z - transform.position.z < -0.1f)
+            else if (CurrentSol[next].z - transform.position.z < -0.1f)
             { MoveP(1); }
         }
-        else if (filli >= CurrentSol.Count && SolPathCount < 2)
+        else if (next >= CurrentSol.Count && SolPathCount < 2)
         {
             SolPathCount++;
             if (SolPathCount == 1)
@@ -557,8 +557,8 @@ public class botPlayer3D : MonoBehaviour
         {
             if (!lckIdl)
             {
-                // lll counts decisions, so Idle is not triggered before the first one.
-                if (lll >= 1)
+                // Idle is not triggered before the first decision.
+                if (decisions >= 1)
                 {
                     BotAnimi.SetTrigger("Idle");
                     Run = false;
@@ -568,7 +568,7 @@ public class botPlayer3D : MonoBehaviour
             timerB += Time.deltaTime;
             if (timerB >= nxtMv)
             {
-                lll++;
+                decisions++;
                 timerB = 0;
                 Lock2 = false;
                 lckIdl = false;
@@ -596,14 +596,14 @@ public class botPlayer3D : MonoBehaviour
 
 
                 // ToTarg's parent must carry CellSC. The exit is checked before the key.
-                CellSC Ccs = ToTarg.parent.GetComponent<CellSC>();
-                if (Ccs.Exit)
+                CellSC cell = ToTarg.parent.GetComponent<CellSC>();
+                if (cell.Exit)
                 {
                     GameOver();
                     Lock2 = true;
                     Lock1 = false;
                 }
-                else if (Ccs.Key == true && KeyColl == false)
+                else if (cell.Key == true && KeyColl == false)
                 {
                     multiManager.GoVisible();
                     BotKeyIcon.color = Color.green;
@@ -654,6 +654,6 @@ public class botPlayer3D : MonoBehaviour
     }
     Vector3 prevPos;
     float tmrmdl;
-    int lll;
+    int decisions;
     float Rottmr;
 }

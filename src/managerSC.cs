@@ -47,15 +47,15 @@ public class managerSC : MonoBehaviour
     {
         // Shown level is the stored count for the current difficulty plus one, so a count of 0
         // reads "Lvl 1".
-        int R = PlayerPrefs.GetInt("lvl_" + PlayerPrefs.GetInt("Diffc")) + 1;
-        lvlTxt.text = "Lvl " + R + "";
+        int lvlNum = PlayerPrefs.GetInt("lvl_" + PlayerPrefs.GetInt("Diffc")) + 1;
+        lvlTxt.text = "Lvl " + lvlNum + "";
 
-        int Ch = PlayerPrefs.GetInt("CharS");
+        int choice = PlayerPrefs.GetInt("CharS");
         // Index 0 keeps the prefab sprite; other values must be in range of the Heroes loaded in
         // OnEnable.
-        if (!Mz3D && Ch > 0)
+        if (!Mz3D && choice > 0)
         {
-            SpriteRenderer sr = Player.GetComponent<SpriteRenderer>(); sr.sprite = Heroes[Ch]; sr.color = Color.white;
+            SpriteRenderer sr = Player.GetComponent<SpriteRenderer>(); sr.sprite = Heroes[choice]; sr.color = Color.white;
         }
 
     }
@@ -96,10 +96,10 @@ public class managerSC : MonoBehaviour
     public void AdjustCamPos(List<Transform> AllCellsLi, int Mzrow, int mzclmn, int lvlDiffclty)
     {
         // Camera height per difficulty; a "Diffc" outside 0..4 throws.
-        float[] Cdifss=new float[5] {17.2f,18.8f,21.93f,24.15f,27.46f };
+        float[] camHeights=new float[5] {17.2f,18.8f,21.93f,24.15f,27.46f };
         // Row-major index of the middle cell, e.g. 10 rows by 8 columns gives 5*8+4 = 44.
-        Transform TMiddlCell = AllCellsLi[((Mzrow / 2) * mzclmn) + (mzclmn / 2)];
-        MainCam.transform.position = new Vector3(TMiddlCell.position.x,Cdifss[lvlDiffclty], MainCam.transform.position.z);
+        Transform middleCell = AllCellsLi[((Mzrow / 2) * mzclmn) + (mzclmn / 2)];
+        MainCam.transform.position = new Vector3(middleCell.position.x,camHeights[lvlDiffclty], MainCam.transform.position.z);
     }
     public void UnlockExit()
     {
@@ -122,11 +122,11 @@ public class managerSC : MonoBehaviour
     {
         // Looked up by name each time; with no "AdmobSc" object no ad is shown and nothing else
         // happens.
-        GameObject AdMobsc = GameObject.Find("AdmobSc");
-        if (AdMobsc!=null)
+        GameObject adObj = GameObject.Find("AdmobSc");
+        if (adObj!=null)
         {
             print("Show reward///");
-            admobsc = AdMobsc.GetComponent<AdmobSC>();
+            admobsc = adObj.GetComponent<AdmobSC>();
             // Gives the ad script this manager so a reward can set RewAd, which Update then
             // handles.
             admobsc.manager = this;
@@ -135,10 +135,10 @@ public class managerSC : MonoBehaviour
     }
     public void ShowInterAd()
     {
-        GameObject AdMobsc = GameObject.Find("AdmobSc");
-        if (AdMobsc != null)
+        GameObject adObj = GameObject.Find("AdmobSc");
+        if (adObj != null)
         {
-            admobsc = AdMobsc.GetComponent<AdmobSC>();
+            admobsc = adObj.GetComponent<AdmobSC>();
             admobsc.manager = this;
             admobsc.ShowInterAd(true);
         }
@@ -161,8 +161,8 @@ public class managerSC : MonoBehaviour
     {
         if(!MultPlyerlvl)
         {
-            string a = "lvl_" + PlayerPrefs.GetInt("Diffc");
-            PlayerPrefs.SetInt(a, PlayerPrefs.GetInt(a) + 1);
+            string lvlKey = "lvl_" + PlayerPrefs.GetInt("Diffc");
+            PlayerPrefs.SetInt(lvlKey, PlayerPrefs.GetInt(lvlKey) + 1);
         }
         
 
@@ -205,22 +205,22 @@ public class managerSC : MonoBehaviour
     }
     void CreateMonster()
     {
-        int RanNum = (int)(MazeGenSc.Clmns * 0.5f); print(RanNum);
-       int RanMon= UnityEngine.Random.Range(2, RanNum);
-        int RanFire = UnityEngine.Random.Range(2, 3 + RanNum);
-        int RanFire2= UnityEngine.Random.Range(2, 3 + RanNum);
-        for (int i=0;i< RanMon;i++)
+        int halfClmns = (int)(MazeGenSc.Clmns * 0.5f); print(halfClmns);
+       int monsterCount= UnityEngine.Random.Range(2, halfClmns);
+        int fireCount = UnityEngine.Random.Range(2, 3 + halfClmns);
+        int blueFireCount= UnityEngine.Random.Range(2, 3 + halfClmns);
+        for (int i=0;i< monsterCount;i++)
         {
             GameObject MonsterOj = Instantiate(MonsterPref, MonsterP);
             MonsterOj.GetComponent<MonsterSC>().enabled = true;
             MonsterOj.GetComponent<MonsterSC>().StartMonster();
         }
-        for (int i = 0; i < RanFire; i++)
+        for (int i = 0; i < fireCount; i++)
         {
             GameObject FireOj = Instantiate(FirePref, MonsterP);
             FireOj.GetComponent<FireSC>().enabled = true;
         }
-            for (int i = 0; i < RanFire2; i++)
+            for (int i = 0; i < blueFireCount; i++)
         {
             GameObject FireOj = Instantiate(BFirePref, MonsterP);
             FireOj.GetComponent<FireSC>().enabled = true;
