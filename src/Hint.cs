@@ -8,7 +8,7 @@ public class Hint : MonoBehaviour
     public float HintTime;
     public MazeGen mazeGenSc;
     private float Timer;
-    private bool lock1, lock2;
+    private bool hintReady, animating;
     private int ShowCount;
     private List<int> MAzeSol = new List<int>();
     private List<Transform> AllCellsLi = new List<Transform>();
@@ -42,9 +42,9 @@ public class Hint : MonoBehaviour
 
     void ShowHint()
     {
-        if (lock1)
+        if (hintReady)
         {
-            lock1 = false;
+            hintReady = false;
             ShowSolHint();
         }
         else
@@ -113,7 +113,7 @@ public class Hint : MonoBehaviour
             endPos = MAzeSol.Count;
         }
         hintSFX.Play();
-        lock2 = true;
+        animating = true;
         AnmSolSt = startPos;
         AnmSolEnd = endPos;
         ShowCount++;
@@ -137,16 +137,16 @@ public class Hint : MonoBehaviour
     {
         // The cooldown timer runs only while no hint is ready and resets to zero once it becomes
         // available.
-        if (!lock1)
+        if (!hintReady)
         {
             Timer += Time.deltaTime;
             if (Timer >= HintTime)
             {
                 Timer = 0;
-                lock1 = true;
+                hintReady = true;
             }
         }
-        if (lock2)
+        if (animating)
         {
             TimAnm += Time.deltaTime;
             if (TimAnm >= 0.03)
@@ -159,7 +159,7 @@ public class Hint : MonoBehaviour
                 TimAnm = 0;
                 if (AnmSolSt >= AnmSolEnd - 1)
                 {
-                    lock2 = false;
+                    animating = false;
                 }
                 AnmSolSt++;
             }

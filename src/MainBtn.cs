@@ -7,24 +7,24 @@ using UnityEngine;
 public class MainBtn : MonoBehaviour
 {
     Vector3 MouseSt,MouseEnd;
-    bool lock1;
+    bool dragging;
     public PlayerSC PlayerSc;
 
     void OnMouseDown()
     {
         MouseSt = Input.mousePosition;
-        lock1 = true;
+        dragging = true;
     }
     // The release position still counts; a release short of 50 pixels ends the drag with no move.
     void OnMouseUp()
     {
         Update();
-        lock1 = false;
+        dragging = false;
     }
     // Update is called once per frame
     private void Update()
     {
-        if (lock1)
+        if (dragging)
         {
             Vector3 EdMouse = Input.mousePosition;
             // Distance is in screen pixels, so the 50-pixel threshold is a smaller share of the
@@ -59,7 +59,7 @@ public class MainBtn : MonoBehaviour
                 PlayerSc.MoveP(CrrDir);
                 // Cleared so holding the finger down after a swipe gives no second move until the
                 // next press.
-                lock1 = false;
+                dragging = false;
             }
         }
     }

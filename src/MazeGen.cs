@@ -30,9 +30,9 @@ public class MazeGen : MonoBehaviour
     List<int> Path = new List<int>();
     int lastRowStindx;
 
-    int Totclls; bool Lock1; int CountR;
+    int Totclls; bool scanAllOpen; int CountR;
     public List<Vector4> MazeRec = new List<Vector4>();
-    List<int> NoGoCll = new List<int>(); bool LockS;
+    List<int> NoGoCll = new List<int>(); bool solutionFound;
     public PlayerSC playersc;
     int CenterCell; public bool KeyB; bool KeyL;
     bool SolKey; public int SolPathIndx;
@@ -115,7 +115,7 @@ public class MazeGen : MonoBehaviour
         }
         lastRowStindx = AllCellsLi.Count - Clmns;
         Totclls = Rows * Clmns;
-        Lock1 = false;
+        scanAllOpen = false;
         GenerateMaze();
         // The player is placed at the entrance cell only after generation finishes.
         playersc.AfterMazeGen(AllCellsLi[CenterCell].GetComponent<CellSC>().CenterSP.transform.position);
@@ -197,12 +197,12 @@ public class MazeGen : MonoBehaviour
        
         // The first time the walk reaches the last row, the path so far becomes the solution and
         // that cell gets the exit.
-        if (!LockS && CrrntCllIdx >= lastRowStindx)
+        if (!solutionFound && CrrntCllIdx >= lastRowStindx)
         {
             SolutionIndx.AddRange(Path);
             SolPathIndx = AllPaths.Count;
             OpenExitCll(AllCellsLi[CrrntCllIdx].GetComponent<CellSC>());
-            LockS = true;
+            solutionFound = true;
         }
         if (KeyL&&AllPaths.Count>=3) { SolKey = true; KeyL = false; }
         AvalbleClls.Clear();
@@ -225,7 +225,7 @@ public class MazeGen : MonoBehaviour
         {
             // Dead end while the solution or the key branch is still pending: the path is stored
             // and the walk restarts from the first stored cell that still has a closed neighbour.
-            if (!LockS || !SolKey)
+            if (!solutionFound || !SolKey)
             {
                 List<int> TotalPath = new List<int>();
 
@@ -264,7 +264,7 @@ public class MazeGen : MonoBehaviour
 
                 if (OpenClls.Count < Totclls)
                 {
-                    if (!Lock1)
+                    if (!scanAllOpen)
                     {
 
                         bool stop = false;
@@ -273,7 +273,7 @@ public class MazeGen : MonoBehaviour
                         if(CountR>5) 
                         {
                             
-                            Lock1 = true;
+                            scanAllOpen = true;
                         }
                         // Branches grow backward from the solution's far end so side paths attach
                         // near the exit.
@@ -289,7 +289,7 @@ public class MazeGen : MonoBehaviour
                         }
                         if (!stop)
                         {
-                            Lock1 = true; RandomTurn();
+                            scanAllOpen = true; RandomTurn();
                         }
                     }
                     else

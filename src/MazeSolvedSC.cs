@@ -13,11 +13,10 @@ public class MazeSolvedSC : MonoBehaviour
     public Text CoinPercentTxt;
     float DlTmr;
     public Manager3D manager;
-    bool lock1;
+    bool counting;
     int CoinCount;
     int MaxCoinCnt;
     int cnt;
-    bool Lock2;
     AudioSource CoinSfx;
     public GameObject CheckPontMssg;
 
@@ -43,7 +42,7 @@ public class MazeSolvedSC : MonoBehaviour
         CoinCount = CoinCountx;
         MaxCoinCnt = MaxCoinCountx;
         CoinSfx = manager.CoinSFX;
-        lock1 = true;
+        counting = true;
     }
 
     public void DeActiv()
@@ -58,7 +57,7 @@ public class MazeSolvedSC : MonoBehaviour
     /// </summary>
     void Update()
     {
-        if (lock1)
+        if (counting)
         {
             DlTmr += Time.deltaTime;
             if (DlTmr > 1)
@@ -72,7 +71,7 @@ public class MazeSolvedSC : MonoBehaviour
                     {
                         cnt = 0;
                         CoinTmr = 0;
-                        lock1 = false;
+                        counting = false;
                         DlTmr = 0;
                     }
                     else

@@ -5,22 +5,22 @@ using UnityEngine;
 /// </summary>
 public class MeesageDis : MonoBehaviour
 {
-    bool lock1;float timer; public float MssgShowTime;
+    bool showing;float timer; public float MssgShowTime;
     private void OnEnable()
     {
-        lock1 = true; timer = 0;
+        showing = true; timer = 0;
     }
     // Update is called once per frame
     void Update()
     {
-        if (lock1)
+        if (showing)
         {
             timer += Time.deltaTime;
             // timer restarts at each enable, so a message turned off early shows for its full time
             // when it comes back.
             if (timer > MssgShowTime)
             {
-                timer = 0;lock1 = false; gameObject.SetActive(false);
+                timer = 0;showing = false; gameObject.SetActive(false);
             }
         }
     }

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class MessageDis : MonoBehaviour
 {
-    bool lock1;
+    bool showing;
     float timer;
     public float MssgShowTime;
     public Text MssgTxt;
@@ -14,19 +14,19 @@ public class MessageDis : MonoBehaviour
     {
         // The text is read only on enable, so MssgTxtS must be set before activation.
         MssgTxt.text = MssgTxtS;
-        lock1 = true;
+        showing = true;
     }
 
     void Update()
     {
-        if (lock1)
+        if (showing)
         {
             timer += Time.deltaTime;
             // After MssgShowTime seconds, it hides every side picture and then itself.
             if (timer > MssgShowTime)
             {
                 timer = 0;
-                lock1 = false;
+                showing = false;
                 foreach (Transform child in SidePics)
                 {
                     child.gameObject.SetActive(false);

@@ -7,10 +7,10 @@ using UnityEngine;
 /// </summary>
 public class MonsterSC : MonoBehaviour
 {
-    bool Lock1; float spd = 1.5f; float timerM;
+    bool moving; float spd = 1.5f; float timerM;
     List<Transform> AllClls = new List<Transform>();
     Transform ToTarg; int WallLyer; List<Transform> HitsL = new List<Transform>();
-    int DirCnt; int TDir; Vector3 InitPos;bool Lock2;
+    int DirCnt; int TDir; Vector3 InitPos;bool starting;
     List<int> AvailbDir= new List<int>(); public MazeGen MazeGenSc;float Scl;
     private void OnEnable()
     {
@@ -26,7 +26,7 @@ public class MonsterSC : MonoBehaviour
         // Starting from index Clmns keeps monsters out of row 0, where the entrance is.
         int MonsterPos = UnityEngine.Random.Range(MazeGenSc.Clmns, AllClls.Count);
         CellSC StartCll = AllClls[MonsterPos].GetComponent<CellSC>();
-        InitPos = StartCll.CenterSP.transform.position;transform.position = InitPos;Lock2 = true;
+        InitPos = StartCll.CenterSP.transform.position;transform.position = InitPos;starting = true;
     }
     /// <summary>
     /// Casts four rays in the order up, down, right, left. HitsL assumes all four hit; a ray that
@@ -72,17 +72,17 @@ public class MonsterSC : MonoBehaviour
     }
     private void Update()
     {
-        if (Lock2)
+        if (starting)
         {
             timerM += Time.deltaTime;
             // Waits 1 s after spawning before the first move.
             if (timerM > 1f)
             {
-                KeepMoving();Lock1 = true; timerM = 0;Lock2 = false;
+                KeepMoving();moving = true; timerM = 0;starting = false;
             }
         }
         
-        if (Lock1)
+        if (moving)
         {
             // At speed 1.5 each step between targets takes about 0.67 s.
             timerM += Time.deltaTime*spd;
@@ -92,7 +92,7 @@ public class MonsterSC : MonoBehaviour
                 timerM = 0; InitPos = ToTarg.position;transform.position = ToTarg.position;
                 if (!KeepMoving())
                 {
-                    Lock1 = false;
+                    moving = false;
                 }
             }
         }

@@ -20,7 +20,7 @@ public class MultiPManager : Photon.PunBehaviour
 	public MazeGen MazegenSC;
 	public ExitGames.Client.Photon.Hashtable MazeHash;
 	public RecreateMaze recMazeSc;
-	bool lock1;	
+	bool mazeInfoSeen;	
 	public Transform Myplayer;
 	public PlayerSCMulti MyPhotonplayerSC;
 	public Transform StartPosA;
@@ -419,13 +419,13 @@ public class MultiPManager : Photon.PunBehaviour
 
 	void OnPhotonCustomRoomPropertiesChanged()
 	{
-		// lock1 makes this run once after a second player is in the room; Mzinfo is only set on
-		// the joining client.
-		if(PhotonNetwork.room.PlayerCount > 1 && lock1==false)
+		// mazeInfoSeen makes this run once after a second player is in the room; Mzinfo is only set
+		// on the joining client.
+		if(PhotonNetwork.room.PlayerCount > 1 && mazeInfoSeen==false)
 		{
 			if(Mzinfo.Length>0)
 			{
-			lock1=true;
+			mazeInfoSeen=true;
 			print("Instan-----18");
 			}			
 		}
@@ -703,8 +703,8 @@ public class MultiPManager : Photon.PunBehaviour
 		PhotonNetwork.Disconnect();
 	}
 
-	bool lock3;
-	float timer3;
+	bool sliding;
+	float slideTimer;
 	float ProgVi;
 	float PercentTosol;
 	/// <summary>
@@ -712,10 +712,10 @@ public class MultiPManager : Photon.PunBehaviour
 	/// </summary>
 	public void ProgressBaranimi(float PercentTosolx)
 	{
-		timer3 = 0;
+		slideTimer = 0;
 		ProgVi = ProgresS.value;
 		PercentTosol = PercentTosolx;
-		lock3 = true;
+		sliding = true;
 	}
 
 
@@ -783,15 +783,15 @@ public class MultiPManager : Photon.PunBehaviour
 
 		
 
-		if(lock3)
+		if(sliding)
 		{
 			// Multiplying by 4 makes the lerp finish in about 0.25 s.
-			timer3 += Time.deltaTime*4;
-			ProgresS.value = Mathf.Lerp(ProgVi,PercentTosol,timer3);
-			if(timer3>1)
+			slideTimer += Time.deltaTime*4;
+			ProgresS.value = Mathf.Lerp(ProgVi,PercentTosol,slideTimer);
+			if(slideTimer>1)
 			{
-				lock3 = false;
-				timer3=0;
+				sliding = false;
+				slideTimer=0;
 			}			
 		}
 	}

@@ -16,8 +16,7 @@ public class PlayerContro3D : MonoBehaviour
     public Camera UiCAm;
     float dist;
     public Transform BgGraphics;
-    bool Lock1;
-    bool Lock2;
+    bool turning;
     Vector3 toAng;
     float TrnTmr;
     Vector3 InitPAng;
@@ -31,7 +30,7 @@ public class PlayerContro3D : MonoBehaviour
     public float RtSpd = 4f;
     float Mlttmr;
     public bool MutiP;
-    bool lock2;
+    bool sendPending;
     int AglDeg = 90;
 
     public GameObject MaleP, FemaleP;
@@ -81,7 +80,7 @@ public class PlayerContro3D : MonoBehaviour
 
         if (MutiP)
         {
-            lock2 = false;
+            sendPending = false;
             Mlttmr = 0;
             // In multiplayer, a stop is sent at once with code 2 and the current target yaw.
             manager.SendToMulti(2, (int)toAng.y);
@@ -91,7 +90,7 @@ public class PlayerContro3D : MonoBehaviour
     public void TrnRi()
     {
 
-        if (Lock1 == false)
+        if (turning == false)
         {
             shadeR.color = ShadeColr;
 
@@ -103,7 +102,7 @@ public class PlayerContro3D : MonoBehaviour
             toAng = new Vector3(0, (((int)Player.transform.eulerAngles.y / AglDeg) * AglDeg) + AglDeg, 0);
 
             Ri = 1;
-            Lock1 = true;
+            turning = true;
 
         }
 
@@ -111,7 +110,7 @@ public class PlayerContro3D : MonoBehaviour
 
     public void TrnLe()
     {
-        if (Lock1 == false)
+        if (turning == false)
         {
             shadeL.color = ShadeColr;
 
@@ -124,7 +123,7 @@ public class PlayerContro3D : MonoBehaviour
 
             Ri = -1;
            
-            Lock1 = true;
+            turning = true;
         }
     }
 
@@ -169,7 +168,7 @@ public class PlayerContro3D : MonoBehaviour
         shadeL.color = ShadeRColr;
         if (FreeRt)
         {
-            Lock1 = false;
+            turning = false;
             TrnTmr = 0;
         }
     }
@@ -207,7 +206,7 @@ public class PlayerContro3D : MonoBehaviour
                 {
                     if (FreeRt)
                     {
-                        Lock1 = false;
+                        turning = false;
                     }
                 }
                 break;
@@ -239,7 +238,7 @@ public class PlayerContro3D : MonoBehaviour
         }
         else if (CrDist < lastTchDist - pixlSWp)
         {
-            Lock1 = false;
+            turning = false;
             print("ChangeDir");
         }
     }
@@ -312,18 +311,18 @@ public class PlayerContro3D : MonoBehaviour
             PlrRgdB.MovePosition(Player.position + Player.forward * Time.deltaTime * 5f * IncSpd);
             if (MutiP)
             {
-                lock2 = true;
+                sendPending = true;
             }
         }
 
         // While walking in multiplayer, a position update with code 1 goes out at most once per
         // second.
-        if (lock2)
+        if (sendPending)
         {
             Mlttmr += Time.deltaTime;
             if (Mlttmr >= 1)
             {
-                lock2 = false;
+                sendPending = false;
                 Mlttmr = 0;
                 if (MousD)
                 {
@@ -333,13 +332,13 @@ public class PlayerContro3D : MonoBehaviour
             }
         }
 
-        if (Lock1)
+        if (turning)
         {
             if (FreeRt)
             {
 
                 // In free mode TrnTmr does not end the turn. Yaw keeps changing by RtSpd per fixed
-                // step until Lock1 is cleared.
+                // step until turning is cleared.
                 TrnTmr += Time.deltaTime * .5f;
 
                 Player.eulerAngles = new Vector3(0, Player.eulerAngles.y + RtSpd * Ri, 0);
@@ -365,8 +364,7 @@ public class PlayerContro3D : MonoBehaviour
                     // is sent with code 3.
                     Player.eulerAngles = toAng;
                     TrnTmr = 0;
-                    Lock1 = false;
-                    Lock2 = false;
+                    turning = false;
 
                     manager.SendToMulti(3, (int)toAng.y);
 

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 
 public class PlayerSC : MonoBehaviour { 
-    private bool Lock1 ;
+    private bool moving ;
     private RaycastHit2D hit ;
     private int WallLyer ;
     private float Scl ;
@@ -60,15 +60,15 @@ public class PlayerSC : MonoBehaviour {
     }
 
     public void MoveP (int Dir ) {
-        // Input is ignored while a move is in progress; Lock1 is only cleared on arrival at a
+        // Input is ignored while a move is in progress; moving is only cleared on arrival at a
         // stop, an obstacle, or StopPlayer.
-        if (Lock1 )return ;
+        if (moving )return ;
         InitPos = transform.position ;
         if (IfCanMove(Dir)) {
             if (!Thrillr)GetNewTrack (Dir) ;
             GetHitTrans (Dir , true) ;
             TDir = Dir ;
-            Lock1 = true ;
+            moving = true ;
 
         }
 
@@ -86,7 +86,7 @@ public class PlayerSC : MonoBehaviour {
         // with a fresh timer.
         if (coll.tag == "Obst" ) {
             ObstSFX.Play () ;
-            Lock1 =false  ;
+            moving =false  ;
             transform.position =OrigPos ;
             InitPos = OrigPos ;
             timerM =0 ;
@@ -268,12 +268,12 @@ public class PlayerSC : MonoBehaviour {
     }
 
     public void StopPlayer ( ) {
-        Lock1 =false ;
+        moving =false ;
     }
 
     void Update ( ) {
 
-        if (Lock1 ) {
+        if (moving ) {
             timerM += (Time.deltaTime*spd ) ;
            // Lerp clamps t to 0..1, and timerM grows by spd per second, so with spd 6 one segment
            // takes about 1/6 of a second.
@@ -317,7 +317,7 @@ public class PlayerSC : MonoBehaviour {
 
                         manager.GameOver (ToTarg.parent);
                     }
-                    Lock1 =false ;
+                    moving =false ;
                 } else if (cell.Key ) { // to the key block
 
                     // Clearing both flags stops the key being collected again and lets the next
@@ -333,7 +333,7 @@ public class PlayerSC : MonoBehaviour {
                 else{
                     if (!KeepMoving ( ) )  // if it cant keep moving
                      {
-                        Lock1 =false ;
+                        moving =false ;
                     }
                 }
 

@@ -3,14 +3,14 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Maze opponent. Lock1 means a one-cell step is in progress, and Lock2 means it is paused until
-/// the next decision. The two are never meant to run together.
+/// Maze opponent. A one-cell step (stepping) and the pause until the next decision (paused) are
+/// never meant to run together.
 /// </summary>
 public class botPlayer3D : MonoBehaviour
 {
     public float spd = 6f;
     
-    bool Lock1;
+    bool stepping;
     RaycastHit hit;
     int WallLyer;
     List<int> AvailbDir = new List<int>();
@@ -41,7 +41,7 @@ public class botPlayer3D : MonoBehaviour
     List<Vector3> DivertLst = new List<Vector3>();
     Transform FirstTrStep;
     int SolPathCount;
-    bool lckIdl;
+    bool idleSet;
     Vector3 InitPosmdl = Vector3.zero, Initrot = Vector3.zero;
     float ChncOfPlyrwin;
     bool DivrtB;
@@ -136,7 +136,7 @@ public class botPlayer3D : MonoBehaviour
 
         FirstTrStep = AllCellsLi[(MazeGenSC.Clmns / 2)];
         // The first decision comes after nxtMv seconds, 10 to 30 here.
-        Lock2 = true;
+        paused = true;
         SelectCharPlayer();
     }
     void SelectCharPlayer()
@@ -158,7 +158,7 @@ public class botPlayer3D : MonoBehaviour
     /// </summary>
     void MoveP(int Dir)
     {
-        if (Lock1) { return; }
+        if (stepping) { return; }
         InitPos = transform.position;
 
         if (IfCanMove(Dir))
@@ -172,7 +172,7 @@ public class botPlayer3D : MonoBehaviour
                 BotAnimi.SetTrigger("Run");
                 Run = true;
             }
-            Lock1 = true;
+            stepping = true;
             Movemdl();
         }
         else
@@ -180,7 +180,7 @@ public class botPlayer3D : MonoBehaviour
             if (DivrtB)
             {
                 DivrtB = false;
-                Lock2 = true;
+                paused = true;
             }
         }
     }
@@ -314,8 +314,8 @@ public class botPlayer3D : MonoBehaviour
     }
     public void StopPlayer()
     {
-        Lock1 = false;
-        Lock2 = false;
+        stepping = false;
+        paused = false;
         mvmdl = false;
     }
     public void DeActivSP()
@@ -342,7 +342,7 @@ public class botPlayer3D : MonoBehaviour
             if (inMzC == 0)
             {
                 MoveP(2);
-                Lock2 = true;
+                paused = true;
                 multiManager.GoInvisible(gameObject);
                
             }
@@ -533,9 +533,9 @@ public class botPlayer3D : MonoBehaviour
     }
     public void MainPlyrWon()
     {
-        Lock1 = false;
+        stepping = false;
         mvmdl = false;
-        Lock2 = false;
+        paused = false;
     }
     void GameOver()
     {
@@ -548,21 +548,21 @@ public class botPlayer3D : MonoBehaviour
     int RandFM;
     public Transform BotPlyrObj;
     public Transform BotPlyrmdl;
-    bool Run, Lock2;
+    bool Run, paused;
 
     private void Update()
     {
         // The pause waits for a step in progress to end.
-        if (Lock2 && !Lock1)
+        if (paused && !stepping)
         {
-            if (!lckIdl)
+            if (!idleSet)
             {
                 // Idle is not triggered before the first decision.
                 if (decisions >= 1)
                 {
                     BotAnimi.SetTrigger("Idle");
                     Run = false;
-                    lckIdl = true;
+                    idleSet = true;
                 }
             }
             timerB += Time.deltaTime;
@@ -570,12 +570,12 @@ public class botPlayer3D : MonoBehaviour
             {
                 decisions++;
                 timerB = 0;
-                Lock2 = false;
-                lckIdl = false;
+                paused = false;
+                idleSet = false;
                 Pauses();
             }
         }
-        if (Lock1)
+        if (stepping)
         {
             // At spd 6 a step takes 1/6 s, and the rotation finishes in the first third of it.
             timerM += Time.deltaTime * spd;
@@ -600,8 +600,8 @@ public class botPlayer3D : MonoBehaviour
                 if (cell.Exit)
                 {
                     GameOver();
-                    Lock2 = true;
-                    Lock1 = false;
+                    paused = true;
+                    stepping = false;
                 }
                 else if (cell.Key == true && KeyColl == false)
                 {
@@ -610,8 +610,8 @@ public class botPlayer3D : MonoBehaviour
                     multiManager.PlayEnemKeySFX();
                     manager.ShowMssg("Opponent collected key", 2);
                     KeyColl = true;
-                    Lock1 = false;
-                    Lock2 = true;
+                    stepping = false;
+                    paused = true;
                 }
                 else if (!KeepMoving())
                 {
@@ -622,8 +622,8 @@ public class botPlayer3D : MonoBehaviour
                         DivertLst.Add(prevPos);
 
                     }
-                    Lock1 = false;
-                    Lock2 = true;
+                    stepping = false;
+                    paused = true;
                 }
                 //progress bar checking
                 if (SolPathCount == 0 || SolPathCount == 2)

@@ -12,9 +12,9 @@ public class lvl11SC : MonoBehaviour
     Vector3 dropPos;
     Transform PlyrPos;
     Vector3 frmPos;
-    bool Lock1;
+    bool moving;
     float tmr;
-    bool Lock2;
+    bool waiting;
 
     void Start()
     {
@@ -49,13 +49,13 @@ public class lvl11SC : MonoBehaviour
             lvlManager.manager.MainBtns.gameObject.SetActive(false);
             lvlManager.manager.ContrBtnSC.OnMouseUp();
             // A new move restarts the shared timer and drops the pending delay of the last one.
-            Lock1 = true; Lock2 = false; tmr = 0;
+            moving = true; waiting = false; tmr = 0;
         }
     }
 
     void Update()
     {
-        if (Lock1)
+        if (moving)
         {
             tmr += Time.deltaTime;
             // tmr goes from 0 to 1 over one second, so the move takes one second. Slerp clamps tmr
@@ -65,19 +65,19 @@ public class lvl11SC : MonoBehaviour
             {
                 PlyrPos.GetComponent<Rigidbody>().isKinematic = false;
                 tmr = 0;
-                Lock1 = false;
-                Lock2 = true; 
+                moving = false;
+                waiting = true; 
             }
         }
 
-        if(Lock2)
+        if(waiting)
         {
             tmr += Time.deltaTime;
             if (tmr >= 1)
             {
                 tmr = 0;
                 lvlManager.manager.MainBtns.gameObject.SetActive(true);
-                Lock2 = false; 
+                waiting = false; 
             }
         }
     }
