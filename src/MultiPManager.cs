@@ -104,7 +104,7 @@ public class MultiPManager : Photon.PunBehaviour
 		// bot match; when it runs out, the match switches to the bot.
 		if(PlayerPrefs.GetInt("ListJoin") == 0 && !Bot)
 		{
-			InitStt = true;
+			waiting = true;
 		}
 	}
 	void Start () 
@@ -137,7 +137,7 @@ public class MultiPManager : Photon.PunBehaviour
 		{
 			// Random wait of 61 to 77 seconds (Random.Range with ints excludes the upper bound)
 			// before the bot takes over.
-			RndWtT = Random.Range(61,78);
+			waitLimit = Random.Range(61,78);
 			if (!PhotonNetwork.connected)
 			{
 				SceneManager.LoadScene("IntroMultiPlayer");
@@ -593,7 +593,7 @@ public class MultiPManager : Photon.PunBehaviour
 
 	void DisableBotCount()
 	{
-		InitStt = false;
+		waiting = false;
 		if(Mz3D)
 		{
 			botPlyrSC3D.gameObject.SetActive(false);
@@ -617,9 +617,9 @@ public class MultiPManager : Photon.PunBehaviour
 		}
 	}
 
-	float Sttime;
-	bool InitStt;
-	float RndWtT;
+	float waitTime;
+	bool waiting;
+	float waitLimit;
 
 	public void GoInvisible(GameObject inviObj)
 	{
@@ -751,21 +751,21 @@ public class MultiPManager : Photon.PunBehaviour
 		
 
 
-			if(InitStt)
+			if(waiting)
 			{
-				Sttime += Time.deltaTime;
+				waitTime += Time.deltaTime;
 				// 125 s displays as "2m : 5s".
-				int mins = (int)Sttime/60;
-				int secs = (int)Sttime%60;
+				int mins = (int)waitTime/60;
+				int secs = (int)waitTime%60;
 				TimerTxt.text = mins+"m : "+secs+"s";
-				if(Sttime > RndWtT)
+				if(waitTime > waitLimit)
 				{	
 				// The room is closed before disconnecting so no player can join a match that is
 				// now against the bot.
 				PhotonNetwork.room.IsOpen = false;
 				PhotonNetwork.room.IsVisible = false;
 				DiscconnectFromPhotonBotlvl();
-				InitStt = false;
+				waiting = false;
 				if(Mz3D)
 				{
 					botPlyrSC3D.gameObject.SetActive(true);
